@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class MenuButton : MonoBehaviour {
+
+    public void UpdateMenu() {
+        //ОБНОВЛЕНИЕ MENUSTATE
+        if (AdMob.Instance) AdMob.Instance.ShowInterstitialBanner();
+        switch (Game.I.menuState) {
+            case Game.MenuState.Game:
+                Game.I.ShowMain(true);
+                Game.I.menuBtn.SetActive(true);
+                break;
+            case Game.MenuState.Main:
+                // Leaving quiz categories goes to the mini-games menu, while leaving quiz levels
+                // goes to the quiz menu.
+                if (Game.I.mode == Game.Mode.Quiz) {
+                    Game.I.CloseQuizCategories();
+                    Game.I.OpenMiniGamesMenu();
+                    Game.I.menuBtn.SetActive(true);
+                }
+                if (Game.I.mode == Game.Mode.QuizLevels) {
+                    Game.I.CloseQuizCategories();
+                    Game.I.OpenQuizMenu();
+                }
+                break;
+            case Game.MenuState.Make:
+                break;
+            case Game.MenuState.Photo:
+                Game.I.ShowMain(true);
+                break;
+            case Game.MenuState.Painter:
+                Game.I.ShowMain(true);
+                break;
+            case Game.MenuState.Symmetry:
+                // The stored MenuState values 6 and 7 are read elsewhere and must not change.
+                PlayerPrefs.SetInt("MenuState", 6);
+                break;
+            case Game.MenuState.Quiz:
+                PlayerPrefs.SetInt("MenuState", 7);
+                Quiz.I.SaveStars();
+                break;
+        }
+    }
+}
