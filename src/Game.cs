@@ -360,7 +360,7 @@ public class Game : MonoBehaviour
 			// scripted rotation.
 			SequinsController.I.enabled = false;
 			lerpAngle = Mathf.Lerp(lerpAngle, SequinsController.I.cam.pixelHeight + 200, 0.05f);
-			GameObject[] objs = SequinsController.I.objs;
+			GameObject[] objs = SequinsController.I.objs.ToArray();
 			foreach (GameObject gameObject in objs)
 			{
 				RectTransformUtility.ScreenPointToWorldPointInRectangle(SequinsController.I.main, new Vector2(SequinsController.I.cam.pixelWidth / 2, lerpAngle), SequinsController.I.cam, out SequinsController.I.mainPos);
@@ -527,7 +527,7 @@ public class Game : MonoBehaviour
 		{
 			gameObject.SetActive(show);
 		}
-		GameObject[] objs = SequinsController.I.objs;
+		GameObject[] objs = SequinsController.I.objs.ToArray();
 		foreach (GameObject gameObject2 in objs)
 		{
 			// The target point sits 10 px below the screen bottom, so the sequins tilt toward the
@@ -551,7 +551,7 @@ public class Game : MonoBehaviour
 				MakeGenerator.Instance.generated = true;
 				MakeGenerator.Instance.UpdateMakeItems();
 			}
-			GameObject[] objs = SequinsController.I.objs;
+			GameObject[] objs = SequinsController.I.objs.ToArray();
 			foreach (GameObject gameObject in objs)
 			{
 				RectTransformUtility.ScreenPointToWorldPointInRectangle(SequinsController.I.main, new Vector2(SequinsController.I.cam.pixelWidth / 2, SequinsController.I.cam.pixelHeight / 2), SequinsController.I.cam, out SequinsController.I.mainPos);
@@ -615,7 +615,7 @@ public class Game : MonoBehaviour
 	{
 		Segmenting.I.SetTexture(null, 1, colors[1]);
 		Segmenting.I.SetTexture(null, 0, colors[2]);
-		GameObject[] objs = SequinsController.I.objs;
+		GameObject[] objs = SequinsController.I.objs.ToArray();
 		foreach (GameObject gameObject in objs)
 		{
 			RectTransformUtility.ScreenPointToWorldPointInRectangle(SequinsController.I.main, new Vector2(SequinsController.I.cam.pixelWidth / 2, -100f), SequinsController.I.cam, out SequinsController.I.mainPos);
@@ -634,7 +634,7 @@ public class Game : MonoBehaviour
 		{
 			gameObject2.SetActive(show);
 		}
-		GameObject[] objs2 = SequinsController.I.objs;
+		GameObject[] objs2 = SequinsController.I.objs.ToArray();
 		foreach (GameObject gameObject3 in objs2)
 		{
 			// This changes y without renormalizing, so the quaternion may no longer be unit
@@ -753,11 +753,11 @@ public class Game : MonoBehaviour
 		int num = currentColors[0];
 		int num2 = currentColors[1];
 		// The preset is saved as "tex0,tex1,color0,color1", and a missing texture is written as
-		// -1. It is keyed presetName + (presetCounter + 1) before the increment below, so it
-		// matches the number the screenshot coroutine reads later.
+		// -1. It is keyed presetName + (presetCounter + 1), the number presetCounter holds after
+		// the increment below.
 		PlayerPrefs.SetString(presetName + (presetCounter + 1), ((!currentTextures[0]) ? "-1" : ((UnityEngine.Object)currentTextures[0]).name) + "," + ((!currentTextures[1]) ? "-1" : ((UnityEngine.Object)currentTextures[1]).name) + "," + num + "," + num2);
 		Debug.Log((object)("Saved string: " + ((!currentTextures[0]) ? "-1" : ((UnityEngine.Object)currentTextures[0]).name) + "," + ((!currentTextures[1]) ? "-1" : ((UnityEngine.Object)currentTextures[1]).name) + "," + num + "," + num2));
-		GameObject[] objs = SequinsController.I.objs;
+		GameObject[] objs = SequinsController.I.objs.ToArray();
 		foreach (GameObject gameObject in objs)
 		{
 			RectTransformUtility.ScreenPointToWorldPointInRectangle(SequinsController.I.main, new Vector2(SequinsController.I.cam.pixelWidth / 2, SequinsController.I.cam.pixelHeight / 2), SequinsController.I.cam, out SequinsController.I.mainPos);
@@ -768,7 +768,7 @@ public class Game : MonoBehaviour
 		UICam.SetActive(false);
 		CheckActive();
 		// Increments after the key is written. Capturescreenshot runs at the end of the frame and
-		// uses presetCounter + 1 again, so its file number is one higher than the PlayerPrefs key.
+		// uses presetCounter, so its file number is the PlayerPrefs key's.
 		presetCounter++;
 		GameObject[] array = makeMenuObjs;
 		foreach (GameObject gameObject2 in array)
@@ -799,12 +799,11 @@ public class Game : MonoBehaviour
 		// ReadPixels needs the frame fully rendered. The UI was hidden earlier in this frame, so
 		// it is left out of the shot.
 		yield return new WaitForEndOfFrame();
-		string path = Application.persistentDataPath + "/" + presetName + (presetCounter + 1) + ".png";
+		string path = Application.persistentDataPath + "/" + presetName + presetCounter + ".png";
 		Texture2D screenImage = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 		screenImage.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0, false);
 		screenImage.Apply();
-		// The image is JPG-encoded even though the file name ends in .png.
-		byte[] imageBytes = screenImage.EncodeToJPG(100);
+		byte[] imageBytes = screenImage.EncodeToPNG();
 		System.IO.File.WriteAllBytes(path, imageBytes);
 		created = true;
 	}

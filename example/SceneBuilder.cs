@@ -1,0 +1,449 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Builds the game's scenes as their scene files would: the real classes with their fields filled,
+/// prefabs kept under an inactive holder, blank placeholder art registered as Resources. Each
+/// scene is built under an inactive root and then switched on, which wakes it as a load does.
+/// </summary>
+public static partial class SceneBuilder
+{
+	public const string Main = "Main";
+	public const string Helix = "Helix";
+
+	/// <summary>Scenes that are the main scene opened in another menu state.</summary>
+	public static readonly Dictionary<string, Game.MenuState> States = new Dictionary<string, Game.MenuState>
+	{
+		{ Main, Game.MenuState.Menu }, { "Make", Game.MenuState.Make }, { "Painter", Game.MenuState.Painter },
+		{ "MaskSelect", Game.MenuState.MaskSelect }, { "Quiz", Game.MenuState.Quiz },
+	};
+
+	/// <summary>Categories of the select grid: Resources folder, items, and how many are locked.</summary>
+	public static readonly (string folder, int items, int locked)[] Categories = { ("Hard", 12, 6), ("Easy", 9, 3) };
+
+	static Transform prefabs;
+	public static Transform Prefabs => prefabs;
+
+	/// <summary>A fresh engine with the game's art and scenes registered; then loads the first scene.</summary>
+	public static void Start(string scene = Main)
+	{
+		Engine.Reset();
+		UnityEngine.Debug.messages.Clear();
+		Application.levels = new List<string>(States.Keys) { Helix };
+		Application.sceneBuilder = Build;
+		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "sequins-example");
+		System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+		RegisterArt();
+		Application.LoadLevel(scene);
+	}
+
+	public static void Build(string scene)
+	{
+		var holder = new GameObject("Prefabs");
+		holder.SetActive(false);
+		prefabs = holder.transform;
+		if (scene == Helix) BuildHelix();
+		else BuildMain(States[scene]);
+	}
+
+	// ---- helpers
+
+	public static GameObject Obj(string name, Transform parent, params Type[] components)
+	{
+		var g = new GameObject(name);
+		if (parent != null) g.transform.SetParent(parent, false);
+		foreach (var t in components) g.AddComponent(t);
+		return g;
+	}
+
+	static T Add<T>(GameObject g) where T : Component => g.AddComponent<T>();
+
+	static Texture2D Tex(string name, int size = 4) => new Texture2D(size, size) { name = name };
+	static Sprite Sprite(string name) => new Sprite { name = name, texture = Tex(name) };
+	static Material Mat(string name) => new Material((Shader)null) { name = name };
+
+	static UIButton Button(string name, Transform parent, Action onClick)
+	{
+		var g = Obj(name, parent, typeof(UI2DSprite), typeof(UIButton));
+		var b = g.GetComponent<UIButton>();
+		if (onClick != null) b.onClick.Add(new EventDelegate(new EventDelegate.Callback(onClick)));
+		return b;
+	}
+
+	static GridResizer Grid(string name, Transform parent, UIWidget area)
+	{
+		var g = Obj(name, parent, typeof(UIGrid));
+		g.GetComponent<UIGrid>().maxPerLine = 3;
+		var r = Add<GridResizer>(g);
+		r.grid = g.GetComponent<UIGrid>();
+		r.widget = area;
+		r.items = new List<UI2DSprite>();
+		r.itemsWidgets = new List<UIWidget>();
+		r.SizeMultiplier = 0.3f;
+		r.WidthMultiplier = 0.33f;
+		r.HeightMultiplier = 0.33f;
+		return r;
+	}
+
+	static void RegisterArt()
+	{
+		var art = new GameObject("Art");
+		art.SetActive(false);
+		UnityEngine.Object.DontDestroyOnLoad(art);
+		foreach (var (folder, items, _) in Categories)
+		{
+			var helper = Obj("SelectTextures" + Array.FindIndex(Categories, c => c.folder == folder), art.transform, typeof(SelectSpritesHelper));
+			var sprites = new Sprite[items];
+			for (int i = 0; i < items; i++)
+			{
+				sprites[i] = Sprite(folder + i);
+				Resources.Register(folder + "/" + folder.ToLower() + i + "a", Tex("a"));
+				Resources.Register(folder + "/" + folder.ToLower() + i + "b", Tex("b"));
+			}
+			helper.GetComponent<SelectSpritesHelper>().itemsSprites = sprites;
+			Resources.Register(helper.name, helper);
+		}
+		Resources.Register("default", Tex("default"));
+		foreach (var clip in new[] { "hit", "click", "music" })
+		{
+			Resources.Register("Sounds/" + clip, new AudioClip { length = clip == "music" ? 30f : 0.5f });
+		}
+	}
+
+	// ---- main scene
+
+	/// <summary>The main scene in the given menu state (the Make, Painter, MaskSelect and Quiz scenes differ only by it).</summary>
+	static void BuildMain(Game.MenuState state)
+	{
+		var root = Obj("MainScene", null);
+		root.SetActive(false);
+		var r = root.transform;
+
+		var camGo = Obj("Main Camera", r, typeof(Camera));
+		camGo.transform.position = new Vector3(0, 0, -10);
+		var uiCam = Obj("UI Camera", r, typeof(Camera));
+		uiCam.transform.position = new Vector3(0, 0, -10);
+
+		// Board
+		var world = Obj("3D", r);
+		var mainRect = new GameObject("Main", typeof(RectTransform));
+		mainRect.transform.SetParent(world.transform, false);
+		var def = Obj("def", world.transform);
+		var mini = Obj("mini", world.transform);
+		def.SetActive(false);
+		mini.SetActive(false);
+		var spawn = Obj("SpawnPoint", world.transform);
+		spawn.transform.position = new Vector3(-2.66f, -4.2f, 0);
+		var leftBottom = Obj("LeftBottom", world.transform);
+		leftBottom.transform.position = new Vector3(-2.66f, -2.8f, 0);
+		var rightTop = Obj("RightTop", world.transform);
+		rightTop.transform.position = new Vector3(2.66f, 2.8f, 0);
+
+		var managers = Obj("Managers", r);
+		var game = Add<Game>(managers);
+		var seg = Add<Segmenting>(managers);
+		var input = Obj("BoardInput", r, typeof(SequinsController));
+		var sc = input.GetComponent<SequinsController>();
+		var rvc = Add<RewardedVideoController>(managers);
+		var selectGen = Add<SelectGenerator>(managers);
+		var itemsSettings = Add<SelectItemsSettings>(managers);
+		var makeGen = Add<MakeGenerator>(managers);
+		var pictures = Add<PictureManager>(managers);
+		var webcam = Add<WebCamHandler>(managers);
+		var quizSelect = Add<QuizCategorySelect>(managers);
+		var quiz = Add<Quiz>(managers);
+		Sound(managers);
+		Add<LoadingScreen>(managers).label = Obj("LoadingLabel", r, typeof(UILabel)).GetComponent<UILabel>();
+		var daily = Add<Pet.DailyRewardsController>(managers);
+		var ads = Add<AdMob>(managers);
+		ads.scenesToShowIntBanner = new int[0];
+		ads.scenesToShowNormalBanner = new int[0];
+		ads.useRewardBasedVideo = true;
+
+		sc.main = (RectTransform)mainRect.transform;
+		sc.cam = camGo.GetComponent<Camera>();
+		sc.objs = new List<GameObject>();
+		sc.maxFingers = 5;
+		sc.distance = 0.3f;
+		sc.z = 0.2f;
+		sc.z1 = 0.2f;
+		sc.sequinsParent = world;
+		sc.ignoreObjs = new List<GameObject>();
+
+		seg.mat1 = Mat("Side1");
+		seg.mat2 = Mat("Side1 offset");
+		seg.mat3 = Mat("Side0");
+		seg.mat4 = Mat("Side0 offset");
+		seg.mat5 = Mat("Shadow");
+		seg.cols = 20;
+		seg.aspect = 1.5f;
+		seg.scale = 0.28f;
+		seg.cam = camGo.GetComponent<Camera>();
+		seg.spawnPoint = spawn.transform;
+		seg.def = def;
+		seg.mini = mini;
+		seg.pat = 1;
+		seg.leftBottomPoint = leftBottom.transform;
+		seg.rightTopPoint = rightTop.transform;
+		seg.mask = Tex("mask");
+		seg.mask1 = Tex("mask1");
+		seg.shadow = Tex("shadow");
+		seg.sc = sc;
+		seg.gameScr = game;
+		seg.prefab = SequinPrefab(seg.mat5);
+		seg.create = true;
+
+		// UI
+		var ui = Obj("UI Root", r);
+		var screen = Add<UIWidget>(ui);
+		screen.width = 1080;
+		screen.height = 1920;
+		var currency = Obj("Currency", ui.transform, typeof(UILabel));
+		rvc.currencyLabel = currency.GetComponent<UILabel>();
+		rvc.currency = 0;
+
+		var mainMenu = Obj("MainMenu", ui.transform);
+		var play = Button("Play", mainMenu.transform, () => game.ShowMenu(false));
+		play.onClick.Add(new EventDelegate(game.SMain));
+		var bonus = Button("Bonus", mainMenu.transform, null).gameObject;
+		var bonusPanel = Obj("BonusPanel", ui.transform);
+		bonusPanel.SetActive(false);
+		daily.rewardsWindow = Obj("RewardsWindow", bonusPanel.transform);
+		daily.rewardsWindow.SetActive(false);
+		var openBonus = Add<OpenBonusPanel>(bonus);
+		openBonus.bonusPanel = bonusPanel;
+		openBonus.currency = currency;
+		openBonus.active = true;
+		var closeBonus = Add<OpenBonusPanel>(Button("CloseBonus", bonusPanel.transform, null).gameObject);
+		closeBonus.bonusPanel = bonusPanel;
+		closeBonus.currency = currency;
+
+		var menu = Obj("Menu", ui.transform);
+		menu.SetActive(false);
+		var scroll = Obj("Scroll", menu.transform, typeof(UIScrollView));
+		game.scroll = scroll;
+		game.hardButton = Button("HardTab", menu.transform, game.OpenHardMenu).GetComponent<UI2DSprite>();
+		game.easyButton = Button("EasyTab", menu.transform, game.OpenEasyMenu).GetComponent<UI2DSprite>();
+		game.makeButton = Button("MakeTab", menu.transform, game.OpenMakeMenu).GetComponent<UI2DSprite>();
+		game.quizButton = Button("MiniGamesTab", menu.transform, game.OpenMiniGamesMenu).GetComponent<UI2DSprite>();
+		game.hardButtonStrites = new[] { Sprite("hard off"), Sprite("hard on") };
+		game.easyButtonStrites = new[] { Sprite("easy off"), Sprite("easy on") };
+		game.makeButtonStrites = new[] { Sprite("make off"), Sprite("make on") };
+		game.quizButtonStrites = new[] { Sprite("quiz off"), Sprite("quiz on") };
+		game.regularSprites = new[] { Sprite("games off"), Sprite("games on") };
+
+		// Design grid: Hard and Easy share one pooled grid.
+		var selectGrid = Grid("SelectGrid", scroll.transform, screen);
+		game.hardGrid = game.easyGrid = selectGrid.gameObject;
+		selectGen.gridScript = selectGrid;
+		selectGen.lockItemPrefab = LockItemPrefab();
+		selectGen.itemsSettings = itemsSettings;
+		selectGen.maxItems = 12;
+		int start = 0;
+		foreach (var (folder, items, locked) in Categories)
+		{
+			var list = new ListOfList { name = folder, startingIndex = start };
+			var settings = new SelectItemSettings { name = folder };
+			for (int i = 0; i < items; i++)
+			{
+				bool video = i == items - 1;
+				list.listItems.Add(new ListItem { lockOnStart = i >= items - locked, typeLock = video ? TypeOfLock.Video : TypeOfLock.Currency, price = 5 * (i + 1) });
+				settings.settingsList.Add(new _Settings { firstSide = folder.ToLower() + i + "a", secondSide = folder.ToLower() + i + "b" });
+			}
+			rvc.lockItems.Add(list);
+			itemsSettings.selectItems.Add(settings);
+			start += items;
+		}
+
+		// Made designs
+		var makeGrid = Grid("MakeGrid", scroll.transform, screen);
+		game.makeGrid = makeGen.makeGrid = makeGrid.gameObject;
+		game.makeGridResizer = makeGen.makeGridResizer = makeGrid;
+		game.presetName = makeGen.presetName = "Preset";
+		game.presetUIPrefab = makeGen.presetUIPrefab = PresetPrefab();
+		game.cellDialog = Obj("CellDialog", ui.transform);
+		game.cellDialog.SetActive(false);
+		Button("CellYes", game.cellDialog.transform, game.CellDialogYes);
+		Button("CellNo", game.cellDialog.transform, game.CellDialogNo);
+
+		// Mini games and quiz
+		game.miniGamesGrid = Obj("MiniGamesGrid", scroll.transform);
+		Button("QuizGame", game.miniGamesGrid.transform, game.OpenQuizMenu);
+		var helixButton = Obj("HelixGame", game.miniGamesGrid.transform, typeof(LoadLevelOnStartAsync));
+		helixButton.SetActive(false);
+		helixButton.GetComponent<LoadLevelOnStartAsync>().levelName = Helix;
+		Button("PlayHelix", game.miniGamesGrid.transform, () => helixButton.SetActive(true));
+		game.quizCategoriesGrid = Obj("QuizCategories", scroll.transform);
+		foreach (var (mode, levels) in new[] { (Game.QuizMode.Auto, 12), (Game.QuizMode.Fruits, 6), (Game.QuizMode.Animals, 40) })
+		{
+			var category = Button(mode.ToString(), game.quizCategoriesGrid.transform, () => game.OpenQuizCategory(mode.ToString()));
+			Add<QuizCategoryItem>(category.gameObject).numberLevels = levels;
+		}
+		var levelsGrid = Grid("QuizLevels", scroll.transform, screen);
+		game.quizLevelsGrids = new[] { levelsGrid.gameObject };
+		quizSelect.levelsGrid = levelsGrid.gameObject;
+		quizSelect.gridScript = levelsGrid;
+		quizSelect.levelItemPrefab = Obj("QuizLevel", prefabs, typeof(UI2DSprite), typeof(QuizLevelItem));
+		var back = Button("Back", ui.transform, null);
+		back.onClick.Add(new EventDelegate(Add<MenuButton>(back.gameObject).UpdateMenu));
+		game.backBtn = back.gameObject;
+		game.menuBtn = Obj("MenuBtn", ui.transform);
+
+		// In game
+		var gamePanel = Obj("GamePanel", ui.transform);
+		gamePanel.SetActive(false);
+		game.gameObjs = new[] { gamePanel };
+		game.mainMenuObjs = new[] { mainMenu };
+		game.rateAndMore = new GameObject[0];
+		game.menuObjs = new[] { menu };
+		game.symmetryObjs = new GameObject[0];
+		game.colorScrolls = new GameObject[0];
+		game.cams = new[] { camGo.GetComponent<Camera>() };
+		game.UICam = uiCam;
+
+		// Maker
+		var makePanel = Obj("MakePanel", ui.transform);
+		makePanel.SetActive(state == Game.MenuState.Make);
+		game.makeMenuObjs = new[] { makePanel };
+		Button("SaveDesign", makePanel.transform, game.SaveMakedColor);
+		var clear = Button("NewDesign", makePanel.transform, null);
+		var clearItem = Add<Item>(clear.gameObject);
+		clear.onClick.Add(new EventDelegate(clearItem.OpenMakeMenu));
+		game.colors = new[] { Color.white, Color.black, Color.red, new Color(0, 1, 0), new Color(0, 0, 1), new Color(1, 1, 0), new Color(1, 0, 1), new Color(0.5f, 0.5f, 0.5f), new Color(0, 1, 1) };
+		game.colors2 = (Color[])game.colors.Clone();
+		game.grey = new Color(0.8f, 0.8f, 0.8f);
+		game.currentTextures = new Texture2D[2];
+		game.currentColors = new int[2];
+		game.selectColorBtns = MakeButtons(makePanel.transform, 1, state);
+		game.selectColorBtns1 = MakeButtons(makePanel.transform, 0, state);
+
+		// Painter
+		var paintPanel = Obj("PaintPanel", ui.transform);
+		paintPanel.SetActive(false);
+		game.paintMenuObjs = new[] { paintPanel };
+		game.paintTexture = Tex("paint", 64);
+		game.paintTexture1 = Tex("paint1", 64);
+		game.paintView = Obj("PaintView", paintPanel.transform, typeof(UITexture));
+		game.widthSlider = Obj("WidthSlider", paintPanel.transform, typeof(UISlider));
+		Button("PaintDone", paintPanel.transform, game.SetPaintTexture);
+		Button("BrushSize", paintPanel.transform, game.SetBrushSize);
+		var painter = Obj("Painter", r, typeof(SetPainterSettings), typeof(TexturePainter));
+		painter.SetActive(false);
+		game.painterScr = painter;
+		Button("OpenPainter", mainMenu.transform, game.OpenPainterMenu);
+
+		// Photo
+		var photoPanel = Obj("PhotoPanel", ui.transform);
+		photoPanel.SetActive(false);
+		game.photoMenuObjs = new[] { photoPanel };
+		game.photoTexture = Obj("PhotoTexture", ui.transform, typeof(UITexture));
+		game.photoTexture.SetActive(false);
+		game.photocamTexture = Obj("PhotocamTexture", ui.transform, typeof(UITexture));
+		game.photocamTexture.SetActive(false);
+		game.captureButton = Button("Capture", photoPanel.transform, game.CapturePhoto).gameObject;
+		game.captureDoneButton = Button("CaptureDone", photoPanel.transform, game.SetPhoto).gameObject;
+		Button("SwitchCamera", photoPanel.transform, game.SwitchButton);
+		Button("OpenPhoto", mainMenu.transform, game.OpenPhotoMenu);
+
+		// Picture slides
+		pictures.drawTexture = Tex("draw", 16);
+		pictures.questionImage = Obj("QuestionImage", ui.transform, typeof(UITexture)).GetComponent<UITexture>();
+		pictures.saveButton = Obj("SavePicture", ui.transform);
+		pictures.prevButton = Button("PrevSlide", ui.transform, pictures.PrevSlide).gameObject;
+		pictures.nextButton = Button("NextSlide", ui.transform, pictures.NextSlide).gameObject;
+		pictures.saveButton.SetActive(false);
+		pictures.prevButton.SetActive(false);
+		Texture2D[] Set(int n) { var s = new Texture2D[3]; for (int i = 0; i < 3; i++) s[i] = Tex("picture" + n + i, 16); return s; }
+		pictures.pictureSet1 = Set(1); pictures.pictureSet2 = Set(2); pictures.pictureSet3 = Set(3); pictures.pictureSet4 = Set(4);
+		pictures.pictureSet5 = Set(5); pictures.pictureSet6 = Set(6); pictures.pictureSet7 = Set(7);
+
+		game.menuState = state;
+		game.mode = Game.Mode.Hard;
+		// The mini board is kept in the scene file; the def board is built on the first frame (create).
+		seg.rows = 20;
+		seg.BuildPiecesTwoSideQuiz();
+		root.SetActive(true);
+	}
+
+	static void Sound(GameObject host)
+	{
+		var player = Add<SoundPlayer>(host);
+		var loop = host.GetComponent<AudioSource>();
+		player.oneShotSoundsSource = loop;
+		player.loopSoundSource = loop;
+		player.sources = new[] { loop };
+	}
+
+	/// <summary>A sequin: a collider, two faces (children 0 and 1) and their two shadows.</summary>
+	static GameObject SequinPrefab(Material shadow)
+	{
+		var tile = Obj("Sequin", prefabs, typeof(BoxCollider), typeof(Sequin));
+		var s = tile.GetComponent<Sequin>();
+		s.sides = new GameObject[2];
+		s.shadows = new GameObject[2];
+		for (int i = 0; i < 2; i++) s.sides[i] = Obj("Side" + i, tile.transform, typeof(MeshRenderer), typeof(MeshFilter));
+		for (int i = 0; i < 2; i++)
+		{
+			s.shadows[i] = Obj("Shadow" + i, tile.transform, typeof(MeshRenderer));
+			s.shadows[i].GetComponent<MeshRenderer>().material = shadow;
+		}
+		return tile;
+	}
+
+	/// <summary>A select grid item: its picture, button, design, lock, and the lock's overlay.</summary>
+	static GameObject LockItemPrefab()
+	{
+		var item = Obj("LockItem", prefabs, typeof(UI2DSprite), typeof(UIButton), typeof(Item), typeof(LockItem), typeof(DoubleLockItem));
+		var overlay = Obj("Lock", item.transform, typeof(UI2DSprite));
+		var dl = item.GetComponent<DoubleLockItem>();
+		dl.lockItem = item.GetComponent<LockItem>();
+		dl.lockObj = overlay;
+		item.GetComponent<Item>().lght = new GameObject[0];
+		return item;
+	}
+
+	/// <summary>A made design's preview: both sides as textures; clicking plays it, selling is its second button.</summary>
+	static GameObject PresetPrefab()
+	{
+		var item = Obj("Preset", prefabs, typeof(UI2DSprite), typeof(UIButton), typeof(Item));
+		var it = item.GetComponent<Item>();
+		it.side1 = Obj("Side1", item.transform, typeof(UITexture)).GetComponent<UITexture>();
+		it.side2 = Obj("Side2", item.transform, typeof(UITexture)).GetComponent<UITexture>();
+		it.lght = new GameObject[0];
+		Button("Sell", item.transform, null).onClick.Add(new EventDelegate(it.ShowCellDialog));
+		return item;
+	}
+
+	/// <summary>
+	/// The maker's buttons for one side: a colour button for each colour and a sticker button for
+	/// each Easy design. Each has its highlight as child 0. In the MaskSelect scene the first
+	/// button carries a mask.
+	/// </summary>
+	static GameObject[] MakeButtons(Transform parent, int side, Game.MenuState state)
+	{
+		var buttons = new List<GameObject>();
+		for (int i = 0; i < 9; i++)
+		{
+			var b = Button("Color" + side + "_" + i, parent, null);
+			var light = Obj("Light", b.transform);
+			light.SetActive(false);
+			var item = Add<Item>(b.gameObject);
+			item.side = side;
+			item.indexColor = i;
+			item.folder = "Easy";
+			item.firstSide = i < 3 ? "easy" + i + (side == 0 ? "a" : "b") : null;
+			item.lght = new[] { light };
+			if (state == Game.MenuState.MaskSelect)
+			{
+				item.mask = Tex("mask" + side + i);
+				item.mask2 = Tex("mask2_" + side + i);
+				item.shadow = Tex("shadow" + side + i);
+				b.onClick.Add(new EventDelegate(item.SetMask));
+			}
+			else b.onClick.Add(new EventDelegate(i < 3 ? item.SetTexture : (EventDelegate.Callback)(() => item.SetTextureFromResources(null))));
+			buttons.Add(b.gameObject);
+		}
+		return buttons.ToArray();
+	}
+}
