@@ -17,8 +17,7 @@ public static class Player
 	{
 		var target = Find(name);
 		if (target == null) return false;
-		target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-		Engine.Frame();
+		Engine.Frame(input: () => target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver));
 		return true;
 	}
 
@@ -31,17 +30,17 @@ public static class Player
 	public static void Drag(float x1, float y1, float x2, float y2, int steps = 20)
 	{
 		var data = new PointerEventData { position = new Vector2(x1, y1) };
-		foreach (var h in Handlers<IPointerDownHandler>()) h.OnPointerDown(data);
-		Engine.Frame();
+		Engine.Frame(input: () => { foreach (var h in Handlers<IPointerDownHandler>()) h.OnPointerDown(data); });
 		for (int i = 1; i <= steps; i++)
 		{
 			var next = new Vector2(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps);
-			data.delta = next - data.position;
-			data.position = next;
-			foreach (var h in Handlers<IDragHandler>()) h.OnDrag(data);
-			Engine.Frame();
+			Engine.Frame(input: () =>
+			{
+				data.delta = next - data.position;
+				data.position = next;
+				foreach (var h in Handlers<IDragHandler>()) h.OnDrag(data);
+			});
 		}
-		foreach (var h in Handlers<IPointerUpHandler>()) h.OnPointerUp(data);
-		Engine.Frame();
+		Engine.Frame(input: () => { foreach (var h in Handlers<IPointerUpHandler>()) h.OnPointerUp(data); });
 	}
 }

@@ -192,7 +192,6 @@ public static partial class SceneBuilder
 		seg.sc = sc;
 		seg.gameScr = game;
 		seg.prefab = SequinPrefab(seg.mat5);
-		seg.create = true;
 
 		// UI
 		var ui = Obj("UI Root", r);
@@ -206,6 +205,16 @@ public static partial class SceneBuilder
 		var mainMenu = Obj("MainMenu", ui.transform);
 		var play = Button("Play", mainMenu.transform, () => game.ShowMenu(false));
 		play.onClick.Add(new EventDelegate(game.SMain));
+		var sound = Button("SoundToggle", mainMenu.transform, null);
+		var soundSprites = Add<ChangeSprite>(sound.gameObject);
+		soundSprites.btn = sound.GetComponent<UI2DSprite>();
+		soundSprites.sprites = new[] { Sprite("sound on"), Sprite("sound off") };
+		sound.onClick.Add(new EventDelegate(soundSprites.Change));
+		var info = Button("InfoTab", mainMenu.transform, null);
+		var tab = Add<Tab>(info.gameObject);
+		tab.spriteOn = Sprite("info on");
+		tab.spriteOff = Sprite("info off");
+		info.onClick.Add(new EventDelegate(tab.TabSetActive_True));
 		var bonus = Button("Bonus", mainMenu.transform, null).gameObject;
 		var bonusPanel = Obj("BonusPanel", ui.transform);
 		bonusPanel.SetActive(false);
@@ -239,7 +248,7 @@ public static partial class SceneBuilder
 		selectGen.gridScript = selectGrid;
 		selectGen.lockItemPrefab = LockItemPrefab();
 		selectGen.itemsSettings = itemsSettings;
-		selectGen.maxItems = 12;
+		selectGen.maxItems = 10;
 		int start = 0;
 		foreach (var (folder, items, locked) in Categories)
 		{
@@ -304,7 +313,7 @@ public static partial class SceneBuilder
 
 		// Maker
 		var makePanel = Obj("MakePanel", ui.transform);
-		makePanel.SetActive(state == Game.MenuState.Make);
+		makePanel.SetActive(state == Game.MenuState.Make || state == Game.MenuState.MaskSelect);
 		game.makeMenuObjs = new[] { makePanel };
 		Button("SaveDesign", makePanel.transform, game.SaveMakedColor);
 		var clear = Button("NewDesign", makePanel.transform, null);
@@ -360,9 +369,12 @@ public static partial class SceneBuilder
 
 		game.menuState = state;
 		game.mode = Game.Mode.Hard;
-		// The mini board is kept in the scene file; the def board is built on the first frame (create).
+		// The mini board is kept in the scene file. The main scene builds the def board on its first
+		// frame (create); the others start on it, so their files keep it built.
 		seg.rows = 20;
 		seg.BuildPiecesTwoSideQuiz();
+		if (state == Game.MenuState.Menu) seg.create = true;
+		else seg.BuildPiecesTwoSide();
 		root.SetActive(true);
 	}
 

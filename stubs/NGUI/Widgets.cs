@@ -63,6 +63,8 @@ public class EventDelegate
 	public string methodName;
 	Callback call;
 
+	EventDelegate() { }
+
 	/// <summary>A method of a component is kept by name, so a clone calls its own copy.</summary>
 	public EventDelegate(Callback callback)
 	{

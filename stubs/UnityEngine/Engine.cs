@@ -206,21 +206,27 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		static void Each(string message, Func<MonoBehaviour, bool> which)
+		static void Each(string message, Func<MonoBehaviour, bool> which, MonoBehaviour[] among = null)
 		{
-			foreach (var mb in behaviours.ToArray())
+			foreach (var mb in among ?? behaviours.ToArray())
 			{
 				if (!mb.destroyed && mb.awakened && mb.isActiveAndEnabled && which(mb)) Invoke(mb, message, null);
 			}
 		}
 
-		/// <summary>Runs one frame of dt seconds of real time.</summary>
-		public static void Frame(float dt = 1f / 60f)
+		/// <summary>
+		/// Runs one frame of dt seconds of real time. The player's input, if any, arrives as the
+		/// event system's does, at the start of the Update pass; what it turns on is updated from
+		/// the next frame.
+		/// </summary>
+		public static void Frame(float dt = 1f / 60f, Action input = null)
 		{
 			Time.Advance(dt);
 			Each("Start", mb => !mb.started && (mb.started = true));
 			Each("FixedUpdate", mb => mb.started);
-			Each("Update", mb => mb.started);
+			var updating = behaviours.Where(mb => mb.isActiveAndEnabled).ToArray();
+			input?.Invoke();
+			Each("Update", mb => mb.started, updating);
 			RunCoroutines(false);
 			Each("LateUpdate", mb => mb.started);
 			RunCoroutines(true);
