@@ -215,23 +215,22 @@ public static partial class SceneBuilder
 		tab.spriteOn = Sprite("info on");
 		tab.spriteOff = Sprite("info off");
 		info.onClick.Add(new EventDelegate(tab.TabSetActive_True));
-		var bonus = Button("Bonus", mainMenu.transform, null).gameObject;
+
+		var menu = Obj("Menu", ui.transform);
+		menu.SetActive(false);
+		var scroll = Obj("Scroll", menu.transform, typeof(UIScrollView));
+		game.scroll = scroll;
 		var bonusPanel = Obj("BonusPanel", ui.transform);
 		bonusPanel.SetActive(false);
 		daily.rewardsWindow = Obj("RewardsWindow", bonusPanel.transform);
 		daily.rewardsWindow.SetActive(false);
-		var openBonus = Add<OpenBonusPanel>(bonus);
+		var openBonus = Add<OpenBonusPanel>(Button("Bonus", menu.transform, null).gameObject);
 		openBonus.bonusPanel = bonusPanel;
 		openBonus.currency = currency;
 		openBonus.active = true;
 		var closeBonus = Add<OpenBonusPanel>(Button("CloseBonus", bonusPanel.transform, null).gameObject);
 		closeBonus.bonusPanel = bonusPanel;
 		closeBonus.currency = currency;
-
-		var menu = Obj("Menu", ui.transform);
-		menu.SetActive(false);
-		var scroll = Obj("Scroll", menu.transform, typeof(UIScrollView));
-		game.scroll = scroll;
 		game.hardButton = Button("HardTab", menu.transform, game.OpenHardMenu).GetComponent<UI2DSprite>();
 		game.easyButton = Button("EasyTab", menu.transform, game.OpenEasyMenu).GetComponent<UI2DSprite>();
 		game.makeButton = Button("MakeTab", menu.transform, game.OpenMakeMenu).GetComponent<UI2DSprite>();
@@ -278,7 +277,7 @@ public static partial class SceneBuilder
 
 		// Mini games and quiz
 		game.miniGamesGrid = Obj("MiniGamesGrid", scroll.transform);
-		Button("QuizGame", game.miniGamesGrid.transform, game.OpenQuizMenu);
+		Button("QuizGame", game.miniGamesGrid.transform, game.UpdateQuizLevels);
 		var helixButton = Obj("HelixGame", game.miniGamesGrid.transform, typeof(LoadLevelOnStartAsync));
 		helixButton.SetActive(false);
 		helixButton.GetComponent<LoadLevelOnStartAsync>().levelName = Helix;
@@ -294,10 +293,14 @@ public static partial class SceneBuilder
 		quizSelect.levelsGrid = levelsGrid.gameObject;
 		quizSelect.gridScript = levelsGrid;
 		quizSelect.levelItemPrefab = Obj("QuizLevel", prefabs, typeof(UI2DSprite), typeof(QuizLevelItem));
+		quizSelect.levelItemPrefab.GetComponent<QuizLevelItem>().label = Obj("Number", quizSelect.levelItemPrefab.transform, typeof(UILabel)).GetComponent<UILabel>();
 		var back = Button("Back", ui.transform, null);
 		back.onClick.Add(new EventDelegate(Add<MenuButton>(back.gameObject).UpdateMenu));
 		game.backBtn = back.gameObject;
-		game.menuBtn = Obj("MenuBtn", ui.transform);
+		var menuButton = Button("MenuBtn", ui.transform, null);
+		menuButton.onClick.Add(new EventDelegate(Add<MenuButton>(menuButton.gameObject).UpdateMenu));
+		game.menuBtn = menuButton.gameObject;
+		if (state == Game.MenuState.Quiz) menuButton.onClick.Add(new EventDelegate(() => Application.LoadLevelAsync(Main)));
 
 		// In game
 		var gamePanel = Obj("GamePanel", ui.transform);
@@ -329,7 +332,7 @@ public static partial class SceneBuilder
 
 		// Painter
 		var paintPanel = Obj("PaintPanel", ui.transform);
-		paintPanel.SetActive(false);
+		paintPanel.SetActive(state == Game.MenuState.Painter);
 		game.paintMenuObjs = new[] { paintPanel };
 		game.paintTexture = Tex("paint", 64);
 		game.paintTexture1 = Tex("paint1", 64);
@@ -337,26 +340,37 @@ public static partial class SceneBuilder
 		game.widthSlider = Obj("WidthSlider", paintPanel.transform, typeof(UISlider));
 		Button("PaintDone", paintPanel.transform, game.SetPaintTexture);
 		Button("BrushSize", paintPanel.transform, game.SetBrushSize);
+		Button("PainterOff", paintPanel.transform, game.PainterOff);
+		Button("PainterOn", paintPanel.transform, game.PainterOn);
+		for (int i = 0; i < 3; i++)
+		{
+			var brush = Button("Brush" + i, paintPanel.transform, null);
+			var item = Add<Item>(brush.gameObject);
+			item.color = new[] { Color.red, new Color(0, 1, 0), new Color(0, 0, 1) }[i];
+			brush.onClick.Add(new EventDelegate(item.SetBrushColor));
+		}
 		var painter = Obj("Painter", r, typeof(SetPainterSettings), typeof(TexturePainter));
 		painter.SetActive(false);
 		game.painterScr = painter;
-		Button("OpenPainter", mainMenu.transform, game.OpenPainterMenu);
+		var openPainter = Button("OpenPainter", menu.transform, () => { menu.SetActive(false); paintPanel.SetActive(true); });
+		openPainter.onClick.Add(new EventDelegate(game.OpenPainterMenu));
 
 		// Photo
 		var photoPanel = Obj("PhotoPanel", ui.transform);
 		photoPanel.SetActive(false);
-		game.photoMenuObjs = new[] { photoPanel };
+		var captureDone = Button("CaptureDone", ui.transform, game.SetPhoto).gameObject;
+		game.photoMenuObjs = new[] { photoPanel, captureDone };
+		game.captureDoneButton = captureDone;
 		game.photoTexture = Obj("PhotoTexture", ui.transform, typeof(UITexture));
 		game.photoTexture.SetActive(false);
 		game.photocamTexture = Obj("PhotocamTexture", ui.transform, typeof(UITexture));
 		game.photocamTexture.SetActive(false);
 		game.captureButton = Button("Capture", photoPanel.transform, game.CapturePhoto).gameObject;
-		game.captureDoneButton = Button("CaptureDone", photoPanel.transform, game.SetPhoto).gameObject;
 		Button("SwitchCamera", photoPanel.transform, game.SwitchButton);
-		Button("OpenPhoto", mainMenu.transform, game.OpenPhotoMenu);
+		Button("OpenPhoto", menu.transform, game.OpenPhotoMenu);
 
 		// Picture slides
-		pictures.drawTexture = Tex("draw", 16);
+		pictures.drawTexture = Tex("draw", 64);
 		pictures.questionImage = Obj("QuestionImage", ui.transform, typeof(UITexture)).GetComponent<UITexture>();
 		pictures.saveButton = Obj("SavePicture", ui.transform);
 		pictures.prevButton = Button("PrevSlide", ui.transform, pictures.PrevSlide).gameObject;
@@ -366,6 +380,17 @@ public static partial class SceneBuilder
 		Texture2D[] Set(int n) { var s = new Texture2D[3]; for (int i = 0; i < 3; i++) s[i] = Tex("picture" + n + i, 16); return s; }
 		pictures.pictureSet1 = Set(1); pictures.pictureSet2 = Set(2); pictures.pictureSet3 = Set(3); pictures.pictureSet4 = Set(4);
 		pictures.pictureSet5 = Set(5); pictures.pictureSet6 = Set(6); pictures.pictureSet7 = Set(7);
+		Button("Pictures1", ui.transform, () => pictures.SetCurrentPictures(1));
+
+		// Once-only banner and animations
+		var banner = Obj("NewBanner", mainMenu.transform, typeof(NewBannerSingleTime));
+		Button("CloseBanner", banner.transform, null).onClick.Add(new EventDelegate(banner.GetComponent<NewBannerSingleTime>().RemoveBanner));
+		var hint = Button("NewHint", mainMenu.transform, null);
+		var pulse = Add<TweenAlphaReverser>(hint.gameObject);
+		pulse.widget = hint.GetComponent<UI2DSprite>();
+		var once = Add<SingleTimeAnimations>(hint.gameObject);
+		once.tas = new[] { pulse };
+		hint.onClick.Add(new EventDelegate(once.RemoveAnimation));
 
 		game.menuState = state;
 		game.mode = Game.Mode.Hard;

@@ -12,6 +12,7 @@ public class Quiz : MonoBehaviour
     void Awake()
     {
         I = this;
+        level = PlayerPrefs.GetInt("QuizLevel", level);
     }
 
     /// <summary>

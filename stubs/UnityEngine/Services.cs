@@ -99,7 +99,9 @@ namespace UnityEngine
 		public static string loadedLevelName { get; private set; } = "";
 		/// <summary>The last address OpenURL was asked for; a device would open it in a browser.</summary>
 		public static string openedUrl;
-		static readonly List<(string name, AsyncOperation op)> loads = new List<(string, AsyncOperation)>();
+		/// <summary>How long, in real seconds, an asynchronous load takes.</summary>
+		public static float loadSeconds = 0.5f;
+		static readonly List<(string name, AsyncOperation op, float at)> loads = new List<(string, AsyncOperation, float)>();
 
 		public static void OpenURL(string url)
 		{
@@ -110,7 +112,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			var op = new AsyncOperation();
-			loads.Add((name, op));
+			loads.Add((name, op, Time.realtimeSinceStartup + loadSeconds));
 			return op;
 		}
 
@@ -124,11 +126,12 @@ namespace UnityEngine
 			Engine.LevelWasLoaded(loadedLevel);
 		}
 
-		/// <summary>An asynchronous load finishes at the end of the frame after it was asked for.</summary>
+		/// <summary>An asynchronous load finishes at the end of the frame in which its time is up.</summary>
 		internal static void FinishLoads()
 		{
 			foreach (var load in loads.ToArray())
 			{
+				if (load.at > Time.realtimeSinceStartup) continue;
 				loads.Remove(load);
 				LoadLevel(load.name);
 				load.op.isDone = true;

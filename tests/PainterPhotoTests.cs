@@ -1,0 +1,120 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PainterPhotoTests
+{
+	[Fact]
+	public void J13_PainterPaintsBothSidesWithTheFlipBetween()
+	{
+		TestScene.Start(play: true);
+		var game = Game.I;
+		Player.Click("OpenPainter");
+		var painter = game.painterScr.GetComponent<TexturePainter>();
+		Assert.Equal(Game.MenuState.Painter, game.menuState);
+		Assert.True(game.painterScr.activeSelf);
+		Assert.Equal(game.colors[8], painter.brushColor);
+		Assert.Same(game.paintTexture, painter.baseTex);
+		Assert.False(SequinsController.I.enabled);
+
+		Player.Click("Brush0");
+		game.widthSlider.GetComponent<UISlider>().value = 0.5f;
+		Player.Click("BrushSize");
+		Assert.Equal(25, painter.brushSize);
+		game.widthSlider.GetComponent<UISlider>().value = 1f;
+		game.SetBrushSize();
+		Assert.Equal(45, painter.brushSize);
+		game.widthSlider.GetComponent<UISlider>().value = 0f;
+		game.SetBrushSize();
+		Assert.Equal(5, painter.brushSize);
+		// A stroke across the middle of the screen: the middle of the 64 x 64 texture turns red, a corner stays.
+		Player.Drag(100, 960, 980, 960, 10);
+		Assert.Equal(Color.red, game.paintTexture.GetPixel(32, 32));
+		Assert.Equal(Color.white, game.paintTexture.GetPixel(32, 50));
+
+		Player.Click("PaintDone");
+		Assert.Same(game.paintTexture, TestScene.Side(1));
+		Assert.Same(game.paintTexture1, painter.baseTex);
+		Assert.Equal(0f, game.paintTexture1.GetPixel(5, 5).a);
+		Engine.Frames(10);
+		Assert.False(SequinsController.I.enabled);
+		Engine.Frames(300);
+		// The flip has run above the screen: every sequin shows side 0.
+		Assert.All(SequinsController.I.objs, t => Assert.True(TestScene.ShowsSide0(t)));
+
+		Player.Click("PainterOff");
+		Assert.False(game.painterScr.activeSelf);
+		game.PainterOn();
+		Assert.True(game.painterScr.activeSelf);
+		Player.Click("PaintDone");
+		Assert.Same(game.paintTexture1, TestScene.Side(0));
+		Assert.True(game.gameObjs[0].activeSelf);
+		Assert.False(game.painterScr.activeSelf);
+		Assert.True(SequinsController.I.enabled);
+		Assert.DoesNotContain(SequinsController.I.objs, TestScene.ShowsSide0);
+	}
+
+	[Fact]
+	public void J14_SlidesStepThroughASetAndShowSaveAtTheEnd()
+	{
+		TestScene.Start();
+		var pm = PictureManager.Instance;
+		pm.drawTexture.SetPixel(1, 1, Color.red);
+		Player.Click("Pictures1");
+		Assert.Same(pm.pictureSet2[0], pm.questionImage.mainTexture);
+		Assert.Equal(0f, pm.drawTexture.GetPixel(1, 1).a);
+		Player.Click("NextSlide");
+		Assert.True(pm.prevButton.activeSelf);
+		Assert.False(pm.saveButton.activeSelf);
+		Player.Click("NextSlide");
+		Assert.Same(pm.pictureSet2[2], pm.questionImage.mainTexture);
+		Assert.True(pm.saveButton.activeSelf);
+		Assert.False(pm.nextButton.activeSelf);
+		Player.Click("PrevSlide");
+		Assert.True(pm.nextButton.activeSelf);
+		Assert.True(pm.prevButton.activeSelf);
+		Player.Click("PrevSlide");
+		Assert.Same(pm.pictureSet2[0], pm.questionImage.mainTexture);
+		Assert.False(pm.prevButton.activeSelf);
+	}
+
+	[Fact]
+	public void J15_PhotoShowsTheCameraSwitchesItCapturesAndGoesOnTheBoard()
+	{
+		TestScene.Start(play: true);
+		var game = Game.I;
+		Player.Click("OpenPhoto");
+		var cam = (WebCamTexture)game.photocamTexture.GetComponent<UITexture>().mainTexture;
+		Assert.Equal(Game.MenuState.Photo, game.menuState);
+		Assert.True(cam.isPlaying);
+		Assert.Equal("back", cam.deviceName);
+		Assert.True(game.photocamTexture.activeSelf);
+		Assert.False(game.captureDoneButton.activeSelf);
+
+		Player.Click("SwitchCamera");
+		var front = (WebCamTexture)game.photocamTexture.GetComponent<UITexture>().mainTexture;
+		Assert.Equal("front", front.deviceName);
+		Assert.False(cam.isPlaying);
+
+		Player.Click("Capture");
+		var photo = (Texture2D)game.photoTexture.GetComponent<UITexture>().mainTexture;
+		Assert.Equal(Screen.width, photo.width);
+		Assert.True(game.photoTexture.activeSelf);
+		Assert.False(game.photocamTexture.activeSelf);
+		Assert.False(game.captureButton.activeSelf);
+		Assert.True(game.captureDoneButton.activeSelf);
+
+		Player.Click("SwitchCamera");
+		Assert.Equal(Game.PhotoMode.Camera, game.photoMode);
+		Assert.False(game.photoTexture.activeSelf);
+		Assert.True(game.captureButton.activeSelf);
+		Assert.Equal("front", ((WebCamTexture)game.photocamTexture.GetComponent<UITexture>().mainTexture).deviceName);
+
+		Player.Click("Capture");
+		Player.Click("CaptureDone");
+		Assert.Same(game.photoTexture.GetComponent<UITexture>().mainTexture, TestScene.Side(0));
+		Assert.Equal(game.colors[4], TestScene.Tint(1));
+		Assert.True(game.gameObjs[0].activeSelf);
+		Assert.True(Segmenting.I.def.activeSelf);
+	}
+}
