@@ -21,6 +21,41 @@ public static class Player
 		return true;
 	}
 
+	/// <summary>
+	/// The Helix ball's fall, as the physics would run it: it drops a quarter unit a frame to the
+	/// next ring below; a part under it there is a collision (OnCollisionEnter), a gap lets it fall
+	/// on. A kinematic (stopped) ball does not move. Returns the part hit, or null.
+	/// </summary>
+	public static HelixPart Drop()
+	{
+		var ball = HelixBall.Instance;
+		if (ball.GetComponent<Rigidbody>().isKinematic) return null;
+		var rings = HelixGame.Instance.tower.Cast<Transform>().Select(t => t.GetComponent<HelixBlock>()).Where(b => b != null && !b.isThrow);
+		foreach (var ring in rings.OrderByDescending(b => b.transform.position.y).ToArray())
+		{
+			float top = ring.transform.position.y + MeshGenerator.Instance.partHeight / 2 + 0.25f;
+			if (top >= ball.transform.position.y) continue;
+			while (ball.transform.position.y - 0.25f > top) Engine.Frame(input: () => ball.transform.position += new Vector3(0, -0.25f, 0));
+			Engine.Frame(input: () => ball.transform.position = new Vector3(ball.transform.position.x, top, ball.transform.position.z));
+			var part = ring.partsInBlock.FirstOrDefault(p => p && p.mc.enabled && Under(p, ball.transform.position));
+			if (part == null) continue;
+			var hit = new Collision { collider = part.mc, contacts = new[] { new ContactPoint { point = ball.transform.position + new Vector3(0, -0.25f, 0), normal = Vector3.up } } };
+			Engine.Frame(input: () => ball.SendMessage("OnCollisionEnter", hit));
+			return part;
+		}
+		return null;
+	}
+
+	/// <summary>Whether the point lies over the part's arc, which starts at its own angle 0.</summary>
+	public static bool Under(HelixPart part, Vector3 point)
+	{
+		var local = part.transform.InverseTransformPoint(point);
+		float angle = Mathf.Atan2(local.z, local.x) * Mathf.Rad2Deg;
+		if (angle < 0) angle += 360f;
+		float span = part.GetComponent<MeshFilter>().mesh.vertices.Length / 18 * BlockGenerator.Instance.anglePerUnit;
+		return angle <= span;
+	}
+
 	static T[] Handlers<T>() where T : class =>
 		Engine.Objects.Where(g => g.activeInHierarchy)
 			.SelectMany(g => g.GetComponents<T>())

@@ -15,6 +15,7 @@ public static class Program
   click NAME                click the active object of that name
   drag X1 Y1 X2 Y2 [STEPS]  drag a finger in screen pixels (1080 x 1920, origin bottom left)
   scene NAME                load a scene: Main, Make, Painter, MaskSelect, Quiz, Helix
+  drop                      (Helix) the ball falls to the next ring and hits the part under it
   quit";
 
 	public static void Main(string[] args)
@@ -62,6 +63,10 @@ public static class Program
 				return true;
 			case "drag" when w.Length >= 5:
 				Player.Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4]), w.Length > 5 ? int.Parse(w[5]) : 20);
+				return true;
+			case "drop":
+				var part = Player.Drop();
+				Console.WriteLine(part == null ? "the ball hit nothing" : "the ball hit a " + (part.isDeath ? "death" : "basic") + " part");
 				return true;
 			case "scene" when w.Length > 1:
 				Application.LoadLevel(w[1]);

@@ -15,6 +15,9 @@ public static class Status
 			s["score"] = g.score.ToString();
 			s["ball y"] = HelixBall.Instance.transform.position.y.ToString("F1");
 			s["rings"] = g.tower.childCount.ToString();
+			s["turn"] = g.rotateObject.eulerAngles.y.ToString("F0");
+			s["immortal"] = HelixBall.Instance.isImmortal.ToString();
+			s["paused"] = (Time.timeScale == 0).ToString();
 			s["lost"] = g.losePanel.activeSelf.ToString();
 			s["won"] = g.winPanel.activeSelf.ToString();
 			return s;

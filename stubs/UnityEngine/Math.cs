@@ -150,6 +150,7 @@ namespace UnityEngine
 		public const float PI = MathF.PI;
 		public static float Sin(float f) => MathF.Sin(f);
 		public static float Cos(float f) => MathF.Cos(f);
+		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 		public static float Abs(float f) => MathF.Abs(f);
 		public static int RoundToInt(float f) => (int)MathF.Round(f, MidpointRounding.ToEven);
 		public static float Min(float a, float b) => a < b ? a : b;
