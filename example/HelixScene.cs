@@ -14,10 +14,7 @@ public static partial class SceneBuilder
 		var meshes = Add<MeshGenerator>(managers);
 		var colors = Add<ColorsSettings>(managers);
 		Add<RewardedVideoController>(managers);
-		var ads = Add<AdMob>(managers);
-		ads.scenesToShowIntBanner = new int[0];
-		ads.scenesToShowNormalBanner = new int[0];
-		ads.useRewardBasedVideo = true;
+		var ads = Ads();
 		Sound(managers);
 
 		var rotate = Obj("Rotate", r);
@@ -132,7 +129,10 @@ public static partial class SceneBuilder
 			Button("Ball" + i, selectPanel.transform, () => select.SetBall(index));
 		}
 		Button("CloseSelect", selectPanel.transform, select.HideSelect);
+		var sparkle = Obj("Sparkle", selectPanel.transform, typeof(ParticleSystem), typeof(ParticleSystemRenderer), typeof(ParticleNoTimeScale));
+		sparkle.GetComponent<ParticleNoTimeScale>().sortingOrder = 3;
 
 		root.SetActive(true);
+		ads.gameObject.SetActive(true);
 	}
 }

@@ -16,6 +16,8 @@ public static class Program
   drag X1 Y1 X2 Y2 [STEPS]  drag a finger in screen pixels (1080 x 1920, origin bottom left)
   scene NAME                load a scene: Main, Make, Painter, MaskSelect, Quiz, Helix
   drop                      (Helix) the ball falls to the next ring and hits the part under it
+  tilt X Y Z                the device's acceleration (in g)
+  gyro X Y Z                the device's attitude (Euler angles in degrees)
   quit";
 
 	public static void Main(string[] args)
@@ -67,6 +69,14 @@ public static class Program
 			case "drop":
 				var part = Player.Drop();
 				Console.WriteLine(part == null ? "the ball hit nothing" : "the ball hit a " + (part.isDeath ? "death" : "basic") + " part");
+				return true;
+			case "tilt" when w.Length > 3:
+				Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3]));
+				Engine.Frame();
+				return true;
+			case "gyro" when w.Length > 3:
+				Input.gyro.attitude = Quaternion.Euler(F(w[1]), F(w[2]), F(w[3]));
+				Engine.Frame();
 				return true;
 			case "scene" when w.Length > 1:
 				Application.LoadLevel(w[1]);

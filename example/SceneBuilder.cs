@@ -156,10 +156,7 @@ public static partial class SceneBuilder
 		Sound(managers);
 		Add<LoadingScreen>(managers).label = Obj("LoadingLabel", r, typeof(UILabel)).GetComponent<UILabel>();
 		var daily = Add<Pet.DailyRewardsController>(managers);
-		var ads = Add<AdMob>(managers);
-		ads.scenesToShowIntBanner = new int[0];
-		ads.scenesToShowNormalBanner = new int[0];
-		ads.useRewardBasedVideo = true;
+		var ads = Ads();
 
 		sc.main = (RectTransform)mainRect.transform;
 		sc.cam = camGo.GetComponent<Camera>();
@@ -210,6 +207,13 @@ public static partial class SceneBuilder
 		soundSprites.btn = sound.GetComponent<UI2DSprite>();
 		soundSprites.sprites = new[] { Sprite("sound on"), Sprite("sound off") };
 		sound.onClick.Add(new EventDelegate(soundSprites.Change));
+		sound.onClick.Add(new EventDelegate(() => SoundPlayer.Instance.MuteSounds(soundSprites.counter == 1)));
+		var more = Button("MoreGames", mainMenu.transform, null);
+		Add<OpenUrl>(more.gameObject).andoidURL = "market://search?q=sequins";
+		game.rateAndMore = new[] { more.gameObject };
+		Obj("Tilt", r, typeof(Acceleration));
+		Add<SetRotation>(managers);
+		Inventory(r);
 		var info = Button("InfoTab", mainMenu.transform, null);
 		var tab = Add<Tab>(info.gameObject);
 		tab.spriteOn = Sprite("info on");
@@ -307,7 +311,6 @@ public static partial class SceneBuilder
 		gamePanel.SetActive(false);
 		game.gameObjs = new[] { gamePanel };
 		game.mainMenuObjs = new[] { mainMenu };
-		game.rateAndMore = new GameObject[0];
 		game.menuObjs = new[] { menu };
 		game.symmetryObjs = new GameObject[0];
 		game.colorScrolls = new GameObject[0];
@@ -338,6 +341,9 @@ public static partial class SceneBuilder
 		game.paintTexture1 = Tex("paint1", 64);
 		game.paintView = Obj("PaintView", paintPanel.transform, typeof(UITexture));
 		game.widthSlider = Obj("WidthSlider", paintPanel.transform, typeof(UISlider));
+		var clamp = Add<SliderClamp>(game.widthSlider);
+		clamp.slider = game.widthSlider.GetComponent<UISlider>();
+		clamp.max = 1f;
 		Button("PaintDone", paintPanel.transform, game.SetPaintTexture);
 		Button("BrushSize", paintPanel.transform, game.SetBrushSize);
 		Button("PainterOff", paintPanel.transform, game.PainterOff);
@@ -401,6 +407,40 @@ public static partial class SceneBuilder
 		if (state == Game.MenuState.Menu) seg.create = true;
 		else seg.BuildPiecesTwoSide();
 		root.SetActive(true);
+		ads.gameObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// The ad manager: its own root object, kept across loads; a later scene's copy removes
+	/// itself. The banner shows in the main scene only.
+	/// </summary>
+	static AdMob Ads()
+	{
+		var go = new GameObject("AdMob");
+		go.SetActive(false);
+		var ads = Add<AdMob>(go);
+		ads.dntDestroyOnLoad = true;
+		ads.scenesToShowIntBanner = new int[0];
+		ads.scenesToShowNormalBanner = new[] { 0 };
+		ads.useRewardBasedVideo = true;
+		return ads;
+	}
+
+	/// <summary>A character's equipment: a database of three items, two equipped on start, a random pick and a slot.</summary>
+	static void Inventory(Transform parent)
+	{
+		var db = Obj("ItemDatabase", parent, typeof(InvDatabase)).GetComponent<InvDatabase>();
+		db.items.Add(new InvBaseItem { id16 = 1, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 9 });
+		db.items.Add(new InvBaseItem { id16 = 2, name = "Mail", slot = InvBaseItem.Slot.Armor, minItemLevel = 1, maxItemLevel = 4 });
+		db.items.Add(new InvBaseItem { id16 = 3, name = "Ring", slot = InvBaseItem.Slot.Trinket, minItemLevel = 5, maxItemLevel = 5 });
+		var hero = Obj("Hero", parent);
+		Add<EquipItems>(hero).itemIDs = new[] { 1, 2, 7 };
+		var random = Button("RandomItem", parent, null).gameObject;
+		Add<EquipRandomItem>(random).equipment = Add<InvEquipment>(hero);
+		var slot = Add<UIEquipmentSlot>(Obj("WeaponSlot", parent));
+		slot.equipment = hero.GetComponent<InvEquipment>();
+		slot.slot = InvBaseItem.Slot.Weapon;
+		slot.label = Add<UILabel>(slot.gameObject);
 	}
 
 	static void Sound(GameObject host)

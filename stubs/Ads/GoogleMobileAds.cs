@@ -56,6 +56,8 @@ namespace GoogleMobileAds.Api
 				return;
 			}
 			loaded = true;
+			// A banner shows itself once it has loaded.
+			if (this is BannerView banner) banner.Show();
 			OnAdLoaded?.Invoke(this, EventArgs.Empty);
 		}
 

@@ -71,6 +71,9 @@ namespace UnityEngine
 			PlayerPrefs.DeleteAll();
 			Resources.Clear();
 			Time.Reset();
+			Application.Reset();
+			Input.acceleration = Vector3.zero;
+			Input.gyro.attitude = Quaternion.identity;
 		}
 
 		internal static MethodInfo FindMethod(Type type, string name)
@@ -222,6 +225,7 @@ namespace UnityEngine
 		public static void Frame(float dt = 1f / 60f, Action input = null)
 		{
 			Time.Advance(dt);
+			DestroyDue();
 			Each("Start", mb => !mb.started && (mb.started = true));
 			Each("FixedUpdate", mb => mb.started);
 			var updating = behaviours.Where(mb => mb.isActiveAndEnabled).ToArray();
@@ -231,6 +235,11 @@ namespace UnityEngine
 			Each("LateUpdate", mb => mb.started);
 			RunCoroutines(true);
 			Application.FinishLoads();
+			DestroyDue();
+		}
+
+		static void DestroyDue()
+		{
 			foreach (var d in pendingDestroys.Where(d => d.at <= Time.time).ToArray())
 			{
 				pendingDestroys.Remove(d);
@@ -305,7 +314,8 @@ namespace UnityEngine
 		{
 			foreach (var mb in behaviours.ToArray())
 			{
-				if (!mb.destroyed && mb.isActiveAndEnabled) Invoke(mb, "OnLevelWasLoaded", level);
+				bool going = pendingDestroys.Any(d => d.obj == (object)mb.gameObject);
+				if (!mb.destroyed && !going && mb.isActiveAndEnabled) Invoke(mb, "OnLevelWasLoaded", level);
 			}
 		}
 	}

@@ -116,14 +116,24 @@ namespace UnityEngine
 			return op;
 		}
 
-		/// <summary>Loads the level synchronously, as the engine does with LoadLevel.</summary>
+		/// <summary>
+		/// Loads the level synchronously, as the engine does with LoadLevel. The first level, which
+		/// the player starts in, gets no OnLevelWasLoaded.
+		/// </summary>
 		public static void LoadLevel(string name)
 		{
+			bool first = loadedLevelName == "";
 			Engine.UnloadScene();
 			loadedLevel = levels.IndexOf(name);
 			loadedLevelName = name;
 			sceneBuilder?.Invoke(name);
-			Engine.LevelWasLoaded(loadedLevel);
+			if (!first) Engine.LevelWasLoaded(loadedLevel);
+		}
+
+		internal static void Reset()
+		{
+			loadedLevelName = "";
+			loads.Clear();
 		}
 
 		/// <summary>An asynchronous load finishes at the end of the frame in which its time is up.</summary>

@@ -1,0 +1,231 @@
+using System.Linq;
+using GoogleMobileAds.Api;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+
+public class ServiceTests
+{
+	[Fact]
+	public void J23_AdsShowBannersInterstitialsWithCooldownAndRewardedVideoEvents()
+	{
+		TestScene.Start();
+		var ads = AdMob.Instance;
+		Assert.Same(AdSize.Banner, BannerView.last.size);
+		Assert.True(BannerView.last.visible);
+		ads.timeBetweenIntBanner = 1f;
+		int shown = InterstitialAd.shown;
+		Player.Click("Play");
+		Assert.Equal(shown + 1, InterstitialAd.shown);
+		var first = InterstitialAd.last;
+		first.Close();
+		Assert.NotSame(first, InterstitialAd.last);
+		Assert.True(InterstitialAd.last.IsLoaded());
+		Engine.Frames(120);
+		ads.ShowInterstitialBanner();
+		Assert.Equal(shown + 1, InterstitialAd.shown);
+
+		// A level load arms the cooldown; the banner shows only in the listed scene.
+		Application.LoadLevel(SceneBuilder.Helix);
+		Assert.Same(ads, AdMob.Instance);
+		Assert.False(BannerView.last.visible);
+		Engine.Frames(30);
+		ads.ShowInterstitialBanner();
+		Assert.Equal(shown + 1, InterstitialAd.shown);
+		Engine.Frames(40);
+		ads.ShowInterstitialBanner();
+		Assert.Equal(shown + 2, InterstitialAd.shown);
+		Application.LoadLevel(SceneBuilder.Main);
+		Assert.True(BannerView.last.visible);
+
+		int finished = 0, not = 0;
+		AdMob.RewardedVideoShownEvent yes = () => finished++;
+		AdMob.RewardedVideoNotShownEvent no = () => not++;
+		AdMob.OnRewardedVideoShown += yes;
+		AdMob.OnRewardedVideoNotShown += no;
+		try
+		{
+			ads.ShowVideoBanner();
+			Advertisement.nextResult = ShowResult.Skipped;
+			ads.ShowVideoBanner();
+			Advertisement.nextResult = ShowResult.Failed;
+			ads.ShowVideoBanner();
+		}
+		finally
+		{
+			AdMob.OnRewardedVideoShown -= yes;
+			AdMob.OnRewardedVideoNotShown -= no;
+		}
+		Assert.Equal((1, 2), (finished, not));
+	}
+
+	[Theory]
+	[InlineData(0, 2, "Leaderboard")]
+	[InlineData(1, 1, "Leaderboard")]
+	[InlineData(1, 2, "Banner")]
+	public void TheBannerIsALeaderboardWhereTheDeviceIsNaturallyLandscape(int rotation, int orientation, string size)
+	{
+		AndroidDevice.rotation = rotation;
+		AndroidDevice.orientation = orientation;
+		try
+		{
+			TestScene.Start();
+			Assert.Same(size == "Banner" ? AdSize.Banner : AdSize.Leaderboard, BannerView.last.size);
+		}
+		finally
+		{
+			AndroidDevice.rotation = 0;
+			AndroidDevice.orientation = 1;
+		}
+	}
+
+	[Fact]
+	public void J24_SoundPlayerPlaysOneShotsLoopsAndDelayedLoops()
+	{
+		TestScene.Start();
+		var sp = SoundPlayer.Instance;
+		AudioClip Clip(string n) => Resources.Load<AudioClip>("Sounds/" + n);
+		sp.PlaySound(Clip("hit"));
+		var shot = sp.transform.Find("OneShotObject_hit");
+		Assert.Same(Clip("hit"), shot.GetComponent<AudioSource>().lastOneShot);
+		Engine.Frames(40);
+		Assert.True(shot == null);
+
+		sp.PlayLoopSound(Clip("music"));
+		sp.PlayLoopSound(Clip("click"));
+		Assert.Same(Clip("music"), sp.loopSoundSource.clip);
+		Assert.True(sp.loopSoundSource.isPlaying && sp.loopSoundSource.loop);
+		sp.PlayLoopSound(Clip("click"), 0, "ui");
+		var named = sp.transform.Find("LoopSoundObject_ui").GetComponent<AudioSource>();
+		Assert.True(named.isPlaying && named.loop);
+		sp.SetLoopVolume(0.5f);
+		sp.SetLoopPitch(2f);
+		Assert.Equal((0.5f, 0.5f, 2f), (sp.loopSoundSource.volume, named.volume, sp.loopSoundSource.pitch));
+		sp.StopLoopSound("ui");
+		Engine.Frame();
+		Assert.Null(sp.transform.Find("LoopSoundObject_ui"));
+
+		sp.StopLoopSound();
+		Assert.False(sp.loopSoundSource.isPlaying);
+		sp.PlayLoopSound(Clip("music"), 1f);
+		Engine.Frames(30);
+		Assert.False(sp.loopSoundSource.isPlaying);
+		Engine.Frames(40);
+		Assert.True(sp.loopSoundSource.isPlaying);
+		sp.StopLoopSound();
+		sp.PlayLoopSound(Clip("music"), 1f);
+		sp.StopLoopSound();
+		Engine.Frames(70);
+		Assert.False(sp.loopSoundSource.isPlaying);
+
+		Player.Click("SoundToggle");
+		Assert.True(sp.sources.All(s => s.mute));
+		Player.Click("SoundToggle");
+		Assert.False(sp.loopSoundSource.mute);
+
+		sp.PlaySound(new AudioClip { name = "boom" });
+		sp.PlayLoopSound(null);
+		Assert.Contains("warning: Can't find audioclip with name : boom", UnityEngine.Debug.messages);
+		Assert.Contains("warning: Audioclip not attached to script", UnityEngine.Debug.messages);
+		Assert.Null(sp.transform.Find("OneShotObject_boom"));
+	}
+
+	[Fact]
+	public void J25_EquipmentIsEquippedOnStartAtRandomAndSwappedInItsSlot()
+	{
+		TestScene.Start();
+		var hero = Player.Find("Hero");
+		var eq = hero.GetComponent<InvEquipment>();
+		Assert.Null(hero.GetComponent<EquipItems>());
+		Assert.Contains("warning: Can't resolve the item ID of 7", UnityEngine.Debug.messages);
+		var sword = eq.GetItem(InvBaseItem.Slot.Weapon);
+		Assert.Equal("Sword", sword.baseItem.name);
+		Assert.InRange(sword.itemLevel, 3, 9);
+		Assert.InRange((int)sword.quality, 0, 11);
+		Assert.Equal("Mail", eq.GetItem(InvBaseItem.Slot.Armor).baseItem.name);
+		var label = Player.Find("WeaponSlot").GetComponent<UILabel>();
+		Assert.Equal(sword.name, label.text);
+
+		Player.Click("WeaponSlot");
+		Assert.Null(eq.GetItem(InvBaseItem.Slot.Weapon));
+		Assert.Equal("", label.text);
+		Player.Click("WeaponSlot");
+		Assert.Same(sword, eq.GetItem(InvBaseItem.Slot.Weapon));
+
+		var db = InvDatabase.list[0];
+		for (int i = 0; i < 10; i++) Player.Click("RandomItem");
+		var all = new[] { InvBaseItem.Slot.Weapon, InvBaseItem.Slot.Armor, InvBaseItem.Slot.Trinket }.Select(eq.GetItem).ToArray();
+		Assert.Contains(all, item => item != null && item.baseItem.name == "Ring" && item.itemLevel == 5);
+		Assert.All(all.Where(i => i != null), i => Assert.Contains(i.baseItem, db.items));
+	}
+
+	[Fact]
+	public void J26_TiltTurnsTheTiltObjectAndTheGyroTurnsTheTileReflections()
+	{
+		TestScene.Start();
+		Assert.True(Input.gyro.enabled);
+		var tilt = Player.Find("Tilt").transform;
+		Input.acceleration = new Vector3(0.5f, 0, 0);
+		Engine.Frames(3);
+		Assert.Equal(15f, tilt.eulerAngles.x, 2);
+		Input.gyro.attitude = Quaternion.Euler(10, 20, 5);
+		Engine.Frame();
+		foreach (var m in new[] { Segmenting.I.mat1, Segmenting.I.mat2, Segmenting.I.mat3, Segmenting.I.mat4 })
+		{
+			var e = m.GetMatrix("_Rotation").rotation.eulerAngles;
+			Assert.Equal((20f, 40f, 10f), (System.MathF.Round(e.x), System.MathF.Round(e.y), System.MathF.Round(e.z)));
+		}
+	}
+
+	[Fact]
+	public void J27_SmallParts()
+	{
+		TestScene.Start();
+		var clamp = Game.I.widthSlider.GetComponent<SliderClamp>();
+		clamp.min = 0.2f;
+		clamp.max = 0.8f;
+		Game.I.widthSlider.SetActive(true);
+		Game.I.paintMenuObjs[0].SetActive(true);
+		clamp.slider.value = 1f;
+		Engine.Frame();
+		Assert.Equal(0.8f, clamp.slider.value);
+
+		Player.Click("MoreGames");
+		Assert.Equal("market://search?q=sequins", Application.openedUrl);
+		var off = SceneBuilder.Obj("Rate", null);
+		off.SetActive(false);
+		off.AddComponent<OpenUrl>().android = false;
+		off.SetActive(true);
+		Engine.Frame();
+		Assert.False(off.activeSelf);
+
+		Application.LoadLevel(SceneBuilder.Helix);
+		Engine.Frames(2);
+		var sparkle = Player.Find("SelectPanel") ?? HelixSelect.Instanse.selectObjs[0];
+		Player.Click("SelectBall");
+		var ps = sparkle.GetComponentInChildren<ParticleSystem>();
+		Assert.Equal(3, ps.GetComponent<ParticleSystemRenderer>().sortingOrder);
+		Engine.Frames(6);
+		Assert.Equal(0.1f, ps.time, 3);
+		Player.Click("CloseSelect");
+		Engine.Frames(6);
+		Assert.Equal(0.1f, ps.time, 3);
+
+		var reward = Object.Instantiate(HelixGame.Instance.rewardPrefab, HelixGame.Instance.rewardParent).GetComponent<HelixReward>();
+		Engine.Frame();
+		var to = reward.tweenPos.to;
+		Assert.InRange(to.x, -100, 100);
+		Assert.InRange(to.y, 100, 300);
+		Engine.Frames(15);
+		Assert.Equal(to * reward.tweenPos.factor, reward.transform.localPosition);
+		Assert.InRange(reward.tweenPos.factor, 0.5f, 0.6f);
+		Engine.Frames(20);
+		Assert.True(reward == null);
+
+		var blot = Object.Instantiate(HelixBall.Instance.blotPrefab).GetComponent<Blot>();
+		blot.ChangeColor(Color.red);
+		Engine.Frame();
+		Assert.Contains(blot.spriteRenderer.sprite, blot.blotSprites);
+		Assert.Equal(Color.red, blot.spriteRenderer.color);
+	}
+}
