@@ -36,7 +36,8 @@ public static class Status
 		s["made"] = PlayerPrefs.GetInt("PresetCounter", -1) + 1 + "";
 		if (GoogleMobileAds.Api.BannerView.last != null) s["banner"] = GoogleMobileAds.Api.BannerView.last.visible ? "shown" : "hidden";
 		s["tilt"] = GameObject.Find("Tilt").transform.eulerAngles.x.ToString("F0");
-		var panels = Engine.Objects.Where(o => o.activeInHierarchy && o.name.EndsWith("Panel") || o.name.EndsWith("Dialog") && o.activeInHierarchy || o.name == "Menu" && o.activeInHierarchy || o.name == "MainMenu" && o.activeInHierarchy);
+		var panels = Engine.Objects.Where(o => o.activeInHierarchy
+			&& (o.name.EndsWith("Panel") || o.name.EndsWith("Dialog") || o.name == "Menu" || o.name == "MainMenu"));
 		s["showing"] = string.Join("+", panels.Select(p => p.name).OrderBy(n => n));
 		return s;
 	}

@@ -11,7 +11,6 @@ namespace UnityEngine
 {
 	public class YieldInstruction { }
 	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 
 	public class WaitForSeconds : YieldInstruction
 	{
@@ -28,9 +27,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1f : 0f;
-		public bool allowSceneActivation = true;
-		internal Action onDone;
 	}
 
 	public class Coroutine : YieldInstruction

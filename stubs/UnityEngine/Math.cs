@@ -140,7 +140,6 @@ namespace UnityEngine
 		public Quaternion rotation;
 		public Vector3 scale;
 		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { position = pos; rotation = q; scale = s; }
-		public Vector3 MultiplyPoint(Vector3 p) => rotation * Vector3.Scale(scale, p) + position;
 	}
 
 	public static class Mathf

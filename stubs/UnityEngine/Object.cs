@@ -45,7 +45,6 @@ namespace UnityEngine
 				int index = c.gameObject.components.IndexOf(c);
 				return copy.components[index] as T;
 			}
-			if (original is Material m) return new Material(m) as T;
 			throw new ArgumentException("Instantiate: unsupported " + original?.GetType());
 		}
 	}
@@ -276,9 +275,6 @@ namespace UnityEngine
 			get => localRotation.eulerAngles;
 			set => localRotation = Quaternion.Euler(value);
 		}
-
-		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p) => rotation * Vector3.Scale(lossyScale, p) + position;
 
