@@ -19,6 +19,17 @@ public class MakeTests
 		Engine.Frames(2);
 	}
 
+	/// <summary>Back in the main scene, the Make tab with its previews spawned.</summary>
+	static Item[] OpenMadeDesigns()
+	{
+		Application.LoadLevel(SceneBuilder.Main);
+		Engine.Frames(30);
+		Player.Click("Play");
+		Player.Click("MakeTab");
+		Engine.Frames(40);
+		return Previews();
+	}
+
 	static Item[] Previews() => MakeGenerator.Instance.makeGrid.transform.Cast<Transform>()
 		.Where(t => t.gameObject.activeInHierarchy).Select(t => t.GetComponent<Item>()).ToArray();
 
@@ -73,12 +84,7 @@ public class MakeTests
 		TestScene.Start("Make");
 		MakeAndSave(1, 5);
 		MakeAndSave(2, 3);
-		Application.LoadLevel(SceneBuilder.Main);
-		Engine.Frames(30);
-		Player.Click("Play");
-		Player.Click("MakeTab");
-		Engine.Frames(30);
-		var previews = Previews();
+		var previews = OpenMadeDesigns();
 		Assert.Equal(new[] { 1, 2 }, previews.Select(p => p.makedNum));
 		Assert.Same(Resources.Load("Easy/easy2a"), previews[1].side1.mainTexture);
 		Assert.Same(Resources.Load("default"), previews[1].side2.mainTexture);
@@ -97,12 +103,7 @@ public class MakeTests
 		MakeAndSave(0, 4);
 		MakeAndSave(1, 5);
 		MakeAndSave(2, 6);
-		Application.LoadLevel(SceneBuilder.Main);
-		Engine.Frames(30);
-		Player.Click("Play");
-		Player.Click("MakeTab");
-		Engine.Frames(40);
-		var previews = Previews();
+		var previews = OpenMadeDesigns();
 		Engine.Frame(input: () => previews[0].transform.GetChild(2).gameObject.SendMessage("OnClick"));
 		Assert.True(Game.I.cellDialog.activeSelf);
 		Player.Click("CellNo");
