@@ -5,12 +5,10 @@ public class DoubleLockItem : MonoBehaviour {
     public GameObject lockObj;
 
 	/// <summary>
-	/// Hides the overlay at once if the item is already unlocked, then listens for later unlocks.
+	/// Shows the overlay exactly when the item is locked, then listens for later unlocks.
 	/// </summary>
 	void OnEnable () {
-        if (lockItem.available) {
-            lockObj.SetActive(false);
-        }
+        lockObj.SetActive(!lockItem.available);
 
         LockItem.OnLockItemUnlock += CheckUnlock;
     }

@@ -678,6 +678,7 @@ public class Game : MonoBehaviour
 		{
 			PainterOn();
 			menuState = MenuState.Painter;
+			paintSide = PaintSide.First;
 			SetPainterSettings.I.SetColor(colors[8]);
 			Segmenting.I.SetTexture(null, 1, colors[7]);
 			Segmenting.I.SetTexture(null, 0, colors[7]);

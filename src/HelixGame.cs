@@ -71,7 +71,9 @@ public class HelixGame : MonoBehaviour, IDragHandler
         for (int i = 0; i < blocksCount; i++)
         {
             PositionInfo posInfo = i == 0 ? PositionInfo.First : (i == blocksCount - 1 ? PositionInfo.Last : PositionInfo.Middle);
-            GameObject block = BlockGenerator.Instance.GenerateBlock(chance, posInfo);
+            // The last ring gets no Empty parts, so it is a floor that the ball cannot fall past.
+            float[] ringChance = posInfo == PositionInfo.Last ? new[] { 0f, chance[1], chance[2] } : chance;
+            GameObject block = BlockGenerator.Instance.GenerateBlock(ringChance, posInfo);
             block.transform.SetParent(tower, false);
             block.transform.localPosition = new Vector3(0f, -i * blockDistance, 0f);
             blocks.Add(block.GetComponent<HelixBlock>());
@@ -131,14 +133,8 @@ public class HelixGame : MonoBehaviour, IDragHandler
     public void GameOver(bool isWin)
     {
         isStarted = false;
-        if (isWin)
-        {
-            winPanel.SetActive(true);
-        }
-        else
-        {
-            losePanel.SetActive(true);
-        }
+        winPanel.SetActive(isWin);
+        losePanel.SetActive(!isWin);
     }
 
     /// <summary>

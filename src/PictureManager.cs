@@ -81,6 +81,9 @@ public class PictureManager : MonoBehaviour {
     public void SetCurrentPictures(int index) {
         ClearMainTexture();
         currentPicture = 0;
+        prevButton.SetActive(false);
+        nextButton.SetActive(true);
+        saveButton.SetActive(false);
         // The index 0–6 picks a picture set in the order pictureSet1 to pictureSet7.
         currentPictureSet = results[index];
         SetCurrentSprite();

@@ -72,6 +72,9 @@ public class DesignGridTests
 			Player.Click(video.name);
 			Assert.True(video.available);
 			Assert.Equal(11, unlocked);
+			// The pooled item 6 is the Easy tab's locked item 6: its overlay shows again.
+			Player.Click("EasyTab");
+			Assert.True(overlay.activeSelf);
 		}
 		finally
 		{

@@ -79,6 +79,12 @@ public class HelixTests
 		Assert.Equal(1f, HelixBall.Instance.transform.position.y, 3);
 		Assert.Equal(4f, HelixCamera.Instance.transform.position.y, 3);
 		Assert.Equal(0, game.score);
+
+		// Whatever the chances, the last ring is a floor with no gap.
+		game.chance = new[] { 5f, 1f, 0f };
+		game.Restart();
+		Engine.Frame();
+		Assert.Equal(24, Rings(game)[2].partsInBlock.Sum(p => p.GetComponent<MeshFilter>().mesh.vertices.Length / 18));
 	}
 
 	[Fact]
@@ -138,6 +144,16 @@ public class HelixTests
 		Assert.Same(BlockGenerator.Instance.typePart_Properties[1].material, hit.mr.sharedMaterial);
 		Assert.False(ball.GetComponent<Rigidbody>().isKinematic);
 		Assert.NotNull(Player.Drop());
+
+		// A death part on the last ring: the win alone shows.
+		game.blocksCount = 2;
+		game.Restart();
+		Engine.Frame();
+		rings = Rings(game);
+		foreach (var p in rings[0].partsInBlock) p.mc.enabled = false;
+		Aim(rings[1].partsInBlock.First(p => p.isDeath));
+		Assert.True(Player.Drop().isDeath);
+		Assert.Equal((true, false), (game.winPanel.activeSelf, game.losePanel.activeSelf));
 	}
 
 	[Fact]

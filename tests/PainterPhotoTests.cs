@@ -52,6 +52,13 @@ public class PainterPhotoTests
 		Assert.False(game.painterScr.activeSelf);
 		Assert.True(SequinsController.I.enabled);
 		Assert.DoesNotContain(SequinsController.I.objs, TestScene.ShowsSide0);
+
+		// A second painting starts on the first side.
+		Player.Click("MenuBtn");
+		Player.Click("OpenPainter");
+		Player.Click("PaintDone");
+		Assert.Same(game.paintTexture1, painter.baseTex);
+		Assert.True(game.painterScr.activeSelf);
 	}
 
 	[Fact]
@@ -76,6 +83,12 @@ public class PainterPhotoTests
 		Player.Click("PrevSlide");
 		Assert.Same(pm.pictureSet2[0], pm.questionImage.mainTexture);
 		Assert.False(pm.prevButton.activeSelf);
+
+		// A set chosen after one was viewed to its end starts with only next shown.
+		Player.Click("NextSlide");
+		Player.Click("NextSlide");
+		Player.Click("Pictures1");
+		Assert.Equal((false, true, false), (pm.prevButton.activeSelf, pm.nextButton.activeSelf, pm.saveButton.activeSelf));
 	}
 
 	[Fact]
