@@ -24,17 +24,18 @@ public static class Player
 	/// <summary>
 	/// The Helix ball's fall, as the physics would run it: it drops a quarter unit a frame to the
 	/// next ring below; a part under it there is a collision (OnCollisionEnter), a gap lets it fall
-	/// on. A kinematic (stopped) ball does not move. Returns the part hit, or null.
+	/// on; the ring the ball rests on is the first it meets. A kinematic (stopped) ball, or a paused
+	/// game, does not move. Returns the part hit, or null.
 	/// </summary>
 	public static HelixPart Drop()
 	{
 		var ball = HelixBall.Instance;
-		if (ball.GetComponent<Rigidbody>().isKinematic) return null;
+		if (ball.GetComponent<Rigidbody>().isKinematic || Time.timeScale == 0) return null;
 		var rings = HelixGame.Instance.tower.Cast<Transform>().Select(t => t.GetComponent<HelixBlock>()).Where(b => b != null && !b.isThrow);
 		foreach (var ring in rings.OrderByDescending(b => b.transform.position.y).ToArray())
 		{
 			float top = ring.transform.position.y + MeshGenerator.Instance.partHeight / 2 + 0.25f;
-			if (top >= ball.transform.position.y) continue;
+			if (top > ball.transform.position.y + 0.01f) continue;
 			while (ball.transform.position.y - 0.25f > top) Engine.Frame(input: () => ball.transform.position += new Vector3(0, -0.25f, 0));
 			Engine.Frame(input: () => ball.transform.position = new Vector3(ball.transform.position.x, top, ball.transform.position.z));
 			var part = ring.partsInBlock.FirstOrDefault(p => p && p.mc.enabled && Under(p, ball.transform.position));
@@ -54,6 +55,15 @@ public static class Player
 		if (angle < 0) angle += 360f;
 		float span = part.GetComponent<MeshFilter>().mesh.vertices.Length / 18 * BlockGenerator.Instance.anglePerUnit;
 		return angle <= span;
+	}
+
+	/// <summary>A finger moves an active slider of that name to the value; false if there is none.</summary>
+	public static bool Slide(string name, float value)
+	{
+		var slider = Find(name)?.GetComponent<UISlider>();
+		if (slider == null) return false;
+		Engine.Frame(input: () => slider.value = value);
+		return true;
 	}
 
 	static T[] Handlers<T>() where T : class =>

@@ -14,7 +14,9 @@ public static class Program
   frames N                  run N frames (default 1)
   click NAME                click the active object of that name
   drag X1 Y1 X2 Y2 [STEPS]  drag a finger in screen pixels (1080 x 1920, origin bottom left)
-  scene NAME                load a scene: Main, Make, Painter, MaskSelect, Quiz, Helix
+  slide NAME VALUE          move the active slider of that name to VALUE (0 to 1)
+  close                     close the open interstitial ad
+  scene NAME                load a scene: Main, Make, Painter, MaskSelect, Quiz, Symmetry, Helix
   drop                      (Helix) the ball falls to the next ring and hits the part under it
   tilt X Y Z                the device's acceleration (in g)
   gyro X Y Z                the device's attitude (Euler angles in degrees)
@@ -24,6 +26,8 @@ public static class Program
 	{
 		UnityEngine.Random.InitState(1);
 		UnityEngine.Debug.output = line => Console.WriteLine("  log: " + line);
+		// A second argument "landscape": the device's natural orientation is landscape.
+		if (args.Length > 1 && args[1] == "landscape") AndroidDevice.orientation = 2;
 		SceneBuilder.Start(args.Length > 0 ? args[0] : SceneBuilder.Main);
 		Engine.Frames(30);
 		Console.WriteLine(Help);
@@ -65,6 +69,14 @@ public static class Program
 				return true;
 			case "drag" when w.Length >= 5:
 				Player.Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4]), w.Length > 5 ? int.Parse(w[5]) : 20);
+				return true;
+			case "slide" when w.Length > 2:
+				if (!Player.Slide(w[1], F(w[2]))) Console.WriteLine("no active slider is named " + w[1]);
+				return true;
+			case "close":
+				var ad = GoogleMobileAds.Api.InterstitialAd.last;
+				if (ad == null || !ad.showing) Console.WriteLine("no interstitial is open");
+				else Engine.Frame(input: ad.Close);
 				return true;
 			case "drop":
 				var part = Player.Drop();

@@ -16,7 +16,7 @@ public static partial class SceneBuilder
 	public static readonly Dictionary<string, Game.MenuState> States = new Dictionary<string, Game.MenuState>
 	{
 		{ Main, Game.MenuState.Menu }, { "Make", Game.MenuState.Make }, { "Painter", Game.MenuState.Painter },
-		{ "MaskSelect", Game.MenuState.MaskSelect }, { "Quiz", Game.MenuState.Quiz },
+		{ "MaskSelect", Game.MenuState.MaskSelect }, { "Quiz", Game.MenuState.Quiz }, { "Symmetry", Game.MenuState.Symmetry },
 	};
 
 	/// <summary>Categories of the select grid: Resources folder, items, and how many are locked.</summary>
@@ -201,7 +201,7 @@ public static partial class SceneBuilder
 
 		var mainMenu = Obj("MainMenu", ui.transform);
 		var play = Button("Play", mainMenu.transform, () => game.ShowMenu(false));
-		play.onClick.Add(new EventDelegate(game.SMain));
+		play.onClick.Add(new EventDelegate(() => game.ShowMain()));
 		var sound = Button("SoundToggle", mainMenu.transform, null);
 		var soundSprites = Add<ChangeSprite>(sound.gameObject);
 		soundSprites.btn = sound.GetComponent<UI2DSprite>();
@@ -210,7 +210,14 @@ public static partial class SceneBuilder
 		sound.onClick.Add(new EventDelegate(() => SoundPlayer.Instance.MuteSounds(soundSprites.counter == 1)));
 		var more = Button("MoreGames", mainMenu.transform, null);
 		Add<OpenUrl>(more.gameObject).andoidURL = "market://search?q=sequins";
-		game.rateAndMore = new[] { more.gameObject };
+		var rate = Button("Rate", mainMenu.transform, null);
+		Add<OpenUrl>(rate.gameObject).android = false;
+		game.rateAndMore = new[] { more.gameObject, rate.gameObject };
+		AudioClip Clip(string name) => Resources.Load<AudioClip>("Sounds/" + name);
+		Button("ClickSound", mainMenu.transform, () => SoundPlayer.Instance.PlaySound(Clip("click")));
+		Button("MissingSound", mainMenu.transform, () => SoundPlayer.Instance.PlaySound(new AudioClip { name = "boom" }));
+		Button("MusicLater", mainMenu.transform, () => SoundPlayer.Instance.PlayLoopSound(Clip("music"), 1f));
+		Button("StopMusic", mainMenu.transform, () => SoundPlayer.Instance.StopLoopSound());
 		Obj("Tilt", r, typeof(Acceleration));
 		Add<SetRotation>(managers);
 		Inventory(r);
@@ -244,6 +251,10 @@ public static partial class SceneBuilder
 		game.makeButtonStrites = new[] { Sprite("make off"), Sprite("make on") };
 		game.quizButtonStrites = new[] { Sprite("quiz off"), Sprite("quiz on") };
 		game.regularSprites = new[] { Sprite("games off"), Sprite("games on") };
+		foreach (var tabSprite in new[] { game.hardButton, game.easyButton, game.makeButton })
+		{
+			tabSprite.GetComponent<UIButton>().onClick.Add(new EventDelegate(game.SaveMode));
+		}
 
 		// Design grid: Hard and Easy share one pooled grid.
 		var selectGrid = Grid("SelectGrid", scroll.transform, screen);
@@ -286,6 +297,9 @@ public static partial class SceneBuilder
 		helixButton.SetActive(false);
 		helixButton.GetComponent<LoadLevelOnStartAsync>().levelName = Helix;
 		Button("PlayHelix", game.miniGamesGrid.transform, () => helixButton.SetActive(true));
+		var soonButton = Obj("SoonGame", game.miniGamesGrid.transform, typeof(LoadLevelOnStartAsync));
+		soonButton.SetActive(false);
+		Button("PlaySoon", game.miniGamesGrid.transform, () => soonButton.SetActive(true));
 		game.quizCategoriesGrid = Obj("QuizCategories", scroll.transform);
 		foreach (var (mode, levels) in new[] { (Game.QuizMode.Auto, 12), (Game.QuizMode.Fruits, 6), (Game.QuizMode.Animals, 40) })
 		{
@@ -304,12 +318,20 @@ public static partial class SceneBuilder
 		var menuButton = Button("MenuBtn", ui.transform, null);
 		menuButton.onClick.Add(new EventDelegate(Add<MenuButton>(menuButton.gameObject).UpdateMenu));
 		game.menuBtn = menuButton.gameObject;
-		if (state == Game.MenuState.Quiz) menuButton.onClick.Add(new EventDelegate(() => Application.LoadLevelAsync(Main)));
+		// In the Quiz and Symmetry scenes the menu button switches on a loader of the main scene.
+		if (state == Game.MenuState.Quiz || state == Game.MenuState.Symmetry)
+		{
+			var loader = Obj("LoadMain", r, typeof(LoadLevelOnStartAsync));
+			loader.SetActive(false);
+			loader.GetComponent<LoadLevelOnStartAsync>().levelName = Main;
+			menuButton.onClick.Add(new EventDelegate(() => loader.SetActive(true)));
+		}
 
 		// In game
 		var gamePanel = Obj("GamePanel", ui.transform);
 		gamePanel.SetActive(false);
 		game.gameObjs = new[] { gamePanel };
+		Button("Home", gamePanel.transform, game.SMain);
 		game.mainMenuObjs = new[] { mainMenu };
 		game.menuObjs = new[] { menu };
 		game.symmetryObjs = new GameObject[0];
@@ -343,7 +365,8 @@ public static partial class SceneBuilder
 		game.widthSlider = Obj("WidthSlider", paintPanel.transform, typeof(UISlider));
 		var clamp = Add<SliderClamp>(game.widthSlider);
 		clamp.slider = game.widthSlider.GetComponent<UISlider>();
-		clamp.max = 1f;
+		clamp.min = 0.2f;
+		clamp.max = 0.8f;
 		Button("PaintDone", paintPanel.transform, game.SetPaintTexture);
 		Button("BrushSize", paintPanel.transform, game.SetBrushSize);
 		Button("PainterOff", paintPanel.transform, game.PainterOff);
@@ -365,28 +388,34 @@ public static partial class SceneBuilder
 		var photoPanel = Obj("PhotoPanel", ui.transform);
 		photoPanel.SetActive(false);
 		var captureDone = Button("CaptureDone", ui.transform, game.SetPhoto).gameObject;
-		game.photoMenuObjs = new[] { photoPanel, captureDone };
+		captureDone.SetActive(false);
 		game.captureDoneButton = captureDone;
 		game.photoTexture = Obj("PhotoTexture", ui.transform, typeof(UITexture));
 		game.photoTexture.SetActive(false);
 		game.photocamTexture = Obj("PhotocamTexture", ui.transform, typeof(UITexture));
 		game.photocamTexture.SetActive(false);
 		game.captureButton = Button("Capture", photoPanel.transform, game.CapturePhoto).gameObject;
+		game.photoMenuObjs = new[] { photoPanel, captureDone, game.captureButton };
 		Button("SwitchCamera", photoPanel.transform, game.SwitchButton);
 		Button("OpenPhoto", menu.transform, game.OpenPhotoMenu);
 
 		// Picture slides
+		var slides = Obj("SlidesPanel", ui.transform);
+		slides.SetActive(false);
 		pictures.drawTexture = Tex("draw", 64);
-		pictures.questionImage = Obj("QuestionImage", ui.transform, typeof(UITexture)).GetComponent<UITexture>();
-		pictures.saveButton = Obj("SavePicture", ui.transform);
-		pictures.prevButton = Button("PrevSlide", ui.transform, pictures.PrevSlide).gameObject;
-		pictures.nextButton = Button("NextSlide", ui.transform, pictures.NextSlide).gameObject;
+		pictures.questionImage = Obj("QuestionImage", slides.transform, typeof(UITexture)).GetComponent<UITexture>();
+		pictures.saveButton = Obj("SavePicture", slides.transform);
+		pictures.prevButton = Button("PrevSlide", slides.transform, pictures.PrevSlide).gameObject;
+		pictures.nextButton = Button("NextSlide", slides.transform, pictures.NextSlide).gameObject;
 		pictures.saveButton.SetActive(false);
 		pictures.prevButton.SetActive(false);
 		Texture2D[] Set(int n) { var s = new Texture2D[3]; for (int i = 0; i < 3; i++) s[i] = Tex("picture" + n + i, 16); return s; }
 		pictures.pictureSet1 = Set(1); pictures.pictureSet2 = Set(2); pictures.pictureSet3 = Set(3); pictures.pictureSet4 = Set(4);
 		pictures.pictureSet5 = Set(5); pictures.pictureSet6 = Set(6); pictures.pictureSet7 = Set(7);
-		Button("Pictures1", ui.transform, () => pictures.SetCurrentPictures(1));
+		foreach (int set in new[] { 1, 2 })
+		{
+			Button("Pictures" + set, ui.transform, () => slides.SetActive(true)).onClick.Add(new EventDelegate(() => pictures.SetCurrentPictures(set)));
+		}
 
 		// Once-only banner and animations
 		var banner = Obj("NewBanner", mainMenu.transform, typeof(NewBannerSingleTime));

@@ -18,11 +18,16 @@ public class HelixTests
 		return game;
 	}
 
-	/// <summary>Turns the tower until the ball is over the part.</summary>
-	static void Aim(HelixPart part)
+	/// <summary>Turns the tower until the ball's place meets the condition.</summary>
+	static void Aim(System.Func<bool> done)
 	{
-		for (int i = 0; i < 72 && !Player.Under(part, HelixBall.Instance.transform.position); i++) HelixGame.Instance.rotateObject.Rotate(Vector3.up, 5f);
+		for (int i = 0; i < 72 && !done(); i++) HelixGame.Instance.rotateObject.Rotate(Vector3.up, 5f);
 	}
+
+	static void Aim(HelixPart part) => Aim(() => Player.Under(part, HelixBall.Instance.transform.position));
+
+	/// <summary>Whether a part of the ring is under the ball.</summary>
+	static bool Over(HelixBlock ring) => ring.partsInBlock.Any(p => Player.Under(p, HelixBall.Instance.transform.position));
 
 	static HelixBlock[] Rings(HelixGame game) => game.tower.Cast<Transform>().Select(t => t.GetComponent<HelixBlock>()).ToArray();
 
@@ -47,8 +52,10 @@ public class HelixTests
 		Assert.Single(first.blots);
 		Assert.Equal(theme.towerColor, first.blots[0].GetComponent<SpriteRenderer>().color);
 		Assert.True(HelixBall.Instance.GetComponent<Rigidbody>().velocity.y > 0);
+		// The ball rests on the ring: with no turn it bounces on the same part again.
+		Assert.Same(first, Player.Drop());
 
-		Aim(rings[1].partsInBlock[0]);
+		Aim(() => !Over(rings[0]) && Over(rings[1]));
 		var second = Player.Drop();
 		Assert.Same(rings[1], second.parentBlock);
 		Assert.True(rings[0].isThrow);
@@ -68,6 +75,7 @@ public class HelixTests
 		Assert.Equal(camera, HelixCamera.Instance.transform.position.y, 2);
 
 		Assert.Same(second, Player.Drop());
+		Aim(() => !Over(rings[1]));
 		Player.Drop();
 		Assert.False(game.isStarted);
 		Assert.True(game.winPanel.activeSelf);
@@ -163,6 +171,9 @@ public class HelixTests
 		var select = HelixSelect.Instanse;
 		Player.Click("SelectBall");
 		Assert.Equal(0f, Time.timeScale);
+		float y = HelixBall.Instance.transform.position.y;
+		Assert.Null(Player.Drop());
+		Assert.Equal(y, HelixBall.Instance.transform.position.y);
 		Assert.True(select.selectObjs[0].activeSelf);
 		Assert.False(select.gameObjs[0].activeSelf);
 		Player.Click("Ball2");

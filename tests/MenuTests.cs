@@ -67,9 +67,15 @@ public class MenuTests
 		Assert.Equal(Game.Mode.Quiz, Game.I.mode);
 		Player.Click("Back");
 		Assert.Equal(Game.Mode.MiniGames, Game.I.mode);
-		Game.I.menuState = Game.MenuState.Symmetry;
-		Game.I.backBtn.GetComponent<MenuButton>().UpdateMenu();
+		// Back from the Symmetry scene, Play reopens the grid of the last tab.
+		Player.Click("EasyTab");
+		Application.LoadLevel("Symmetry");
+		Engine.Frames(30);
+		Player.Click("MenuBtn");
 		Assert.Equal(6, PlayerPrefs.GetInt("MenuState"));
+		Engine.Frames(40);
+		Player.Click("Play");
+		Assert.Equal(Game.Mode.Easy, Game.I.mode);
 	}
 
 	[Fact]

@@ -87,7 +87,8 @@ public class PainterPhotoTests
 		// A set chosen after one was viewed to its end starts with only next shown.
 		Player.Click("NextSlide");
 		Player.Click("NextSlide");
-		Player.Click("Pictures1");
+		Player.Click("Pictures2");
+		Assert.Same(pm.pictureSet3[0], pm.questionImage.mainTexture);
 		Assert.Equal((false, true, false), (pm.prevButton.activeSelf, pm.nextButton.activeSelf, pm.saveButton.activeSelf));
 	}
 
@@ -129,5 +130,10 @@ public class PainterPhotoTests
 		Assert.Equal(game.colors[4], TestScene.Tint(1));
 		Assert.True(game.gameObjs[0].activeSelf);
 		Assert.True(Segmenting.I.def.activeSelf);
+
+		// The photo menu opened again can take a second photo.
+		Player.Click("MenuBtn");
+		Player.Click("OpenPhoto");
+		Assert.True(game.captureButton.activeInHierarchy);
 	}
 }

@@ -16,6 +16,9 @@ public class ServiceTests
 		ads.timeBetweenIntBanner = 1f;
 		int shown = InterstitialAd.shown;
 		Player.Click("Play");
+		Player.Click("LockItemCurrency0");
+		Player.Click("Home");
+		Assert.Equal(Game.MenuState.Main, Game.I.menuState);
 		Assert.Equal(shown + 1, InterstitialAd.shown);
 		var first = InterstitialAd.last;
 		first.Close();
@@ -182,22 +185,13 @@ public class ServiceTests
 	{
 		TestScene.Start();
 		var clamp = Game.I.widthSlider.GetComponent<SliderClamp>();
-		clamp.min = 0.2f;
-		clamp.max = 0.8f;
-		Game.I.widthSlider.SetActive(true);
 		Game.I.paintMenuObjs[0].SetActive(true);
-		clamp.slider.value = 1f;
-		Engine.Frame();
+		Player.Slide("WidthSlider", 1f);
 		Assert.Equal(0.8f, clamp.slider.value);
 
 		Player.Click("MoreGames");
 		Assert.Equal("market://search?q=sequins", Application.openedUrl);
-		var off = SceneBuilder.Obj("Rate", null);
-		off.SetActive(false);
-		off.AddComponent<OpenUrl>().android = false;
-		off.SetActive(true);
-		Engine.Frame();
-		Assert.False(off.activeSelf);
+		Assert.Null(Player.Find("Rate"));
 
 		Application.LoadLevel(SceneBuilder.Helix);
 		Engine.Frames(2);
