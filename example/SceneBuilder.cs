@@ -387,7 +387,9 @@ public static partial class SceneBuilder
 		// Photo
 		var photoPanel = Obj("PhotoPanel", ui.transform);
 		photoPanel.SetActive(false);
-		var captureDone = Button("CaptureDone", ui.transform, game.SetPhoto).gameObject;
+		var captureDoneButton = Button("CaptureDone", ui.transform, game.SetPhoto);
+		captureDoneButton.onClick.Add(new EventDelegate(() => game.ShowPhoto(false)));
+		var captureDone = captureDoneButton.gameObject;
 		captureDone.SetActive(false);
 		game.captureDoneButton = captureDone;
 		game.photoTexture = Obj("PhotoTexture", ui.transform, typeof(UITexture));
@@ -402,7 +404,7 @@ public static partial class SceneBuilder
 		// Picture slides
 		var slides = Obj("SlidesPanel", ui.transform);
 		slides.SetActive(false);
-		pictures.drawTexture = Tex("draw", 64);
+		pictures.drawTexture = game.paintTexture;
 		pictures.questionImage = Obj("QuestionImage", slides.transform, typeof(UITexture)).GetComponent<UITexture>();
 		pictures.saveButton = Obj("SavePicture", slides.transform);
 		pictures.prevButton = Button("PrevSlide", slides.transform, pictures.PrevSlide).gameObject;
@@ -416,6 +418,11 @@ public static partial class SceneBuilder
 		{
 			Button("Pictures" + set, ui.transform, () => slides.SetActive(true)).onClick.Add(new EventDelegate(() => pictures.SetCurrentPictures(set)));
 		}
+		// The menu button also closes the photo mode, the painter and the slides.
+		menuButton.onClick.Add(new EventDelegate(() => game.ShowPhoto(false)));
+		menuButton.onClick.Add(new EventDelegate(() => game.ShowPainter(false)));
+		menuButton.onClick.Add(new EventDelegate(game.PainterOff));
+		menuButton.onClick.Add(new EventDelegate(() => { paintPanel.SetActive(false); slides.SetActive(false); }));
 
 		// Once-only banner and animations
 		var banner = Obj("NewBanner", mainMenu.transform, typeof(NewBannerSingleTime));

@@ -30,7 +30,7 @@ public class PainterPhotoTests
 		// A stroke across the middle of the screen: the middle of the 64 x 64 texture turns red, a corner stays.
 		Player.Drag(100, 960, 980, 960, 10);
 		Assert.Equal(Color.red, game.paintTexture.GetPixel(32, 32));
-		Assert.Equal(Color.white, game.paintTexture.GetPixel(32, 50));
+		Assert.Equal(0f, game.paintTexture.GetPixel(32, 50).a);
 
 		Player.Click("PaintDone");
 		Assert.Same(game.paintTexture, TestScene.Side(1));
@@ -59,17 +59,27 @@ public class PainterPhotoTests
 		Player.Click("PaintDone");
 		Assert.Same(game.paintTexture1, painter.baseTex);
 		Assert.True(game.painterScr.activeSelf);
+
+		// The painter left before it is done: the design's drag turns sequins and paints nothing.
+		Player.Click("MenuBtn");
+		Assert.False(game.paintMenuObjs[0].activeSelf);
+		Player.Click("LockItemCurrency0");
+		Player.Drag(540, 300, 540, 1500, 40);
+		Assert.Contains(SequinsController.I.objs, TestScene.ShowsSide0);
+		Assert.Equal(0f, game.paintTexture1.GetPixel(32, 32).a);
 	}
 
 	[Fact]
 	public void J14_SlidesStepThroughASetAndShowSaveAtTheEnd()
 	{
-		TestScene.Start();
+		TestScene.Start(play: true);
 		var pm = PictureManager.Instance;
-		pm.drawTexture.SetPixel(1, 1, Color.red);
+		// The slides clear the painter's first canvas.
+		Player.Click("OpenPainter");
+		Player.Drag(100, 960, 980, 960, 10);
 		Player.Click("Pictures1");
 		Assert.Same(pm.pictureSet2[0], pm.questionImage.mainTexture);
-		Assert.Equal(0f, pm.drawTexture.GetPixel(1, 1).a);
+		Assert.Equal(0f, Game.I.paintTexture.GetPixel(32, 32).a);
 		Player.Click("NextSlide");
 		Assert.True(pm.prevButton.activeSelf);
 		Assert.False(pm.saveButton.activeSelf);
@@ -90,6 +100,10 @@ public class PainterPhotoTests
 		Player.Click("Pictures2");
 		Assert.Same(pm.pictureSet3[0], pm.questionImage.mainTexture);
 		Assert.Equal((false, true, false), (pm.prevButton.activeSelf, pm.nextButton.activeSelf, pm.saveButton.activeSelf));
+
+		// The menu button closes them.
+		Player.Click("MenuBtn");
+		Assert.False(pm.questionImage.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
@@ -130,10 +144,16 @@ public class PainterPhotoTests
 		Assert.Equal(game.colors[4], TestScene.Tint(1));
 		Assert.True(game.gameObjs[0].activeSelf);
 		Assert.True(Segmenting.I.def.activeSelf);
+		Assert.False(game.photoTexture.activeSelf);
 
 		// The photo menu opened again can take a second photo.
 		Player.Click("MenuBtn");
 		Player.Click("OpenPhoto");
 		Assert.True(game.captureButton.activeInHierarchy);
+
+		// Left by the menu button, the photo mode hides its panel and the camera view.
+		Player.Click("MenuBtn");
+		Assert.False(game.photoMenuObjs[0].activeSelf);
+		Assert.False(game.photocamTexture.activeSelf);
 	}
 }
