@@ -24,13 +24,18 @@ public static class Player
 	/// <summary>
 	/// The Helix ball's fall, as the physics would run it: it drops a quarter unit a frame to the
 	/// next ring below; a part under it there is a collision (OnCollisionEnter), a gap lets it fall
-	/// on; the ring the ball rests on is the first it meets. A kinematic (stopped) ball, or a paused
-	/// game, does not move. Returns the part hit, or null.
+	/// on; the ring the ball rests on is the first it meets. Landing on a blot, the ball enters its
+	/// trigger (OnTriggerEnter) before the hit, and the next drop's bounce carries it out
+	/// (OnTriggerExit). A kinematic (stopped) ball, or a paused game, does not move. Returns the
+	/// part hit, or null.
 	/// </summary>
 	public static HelixPart Drop()
 	{
 		var ball = HelixBall.Instance;
 		if (ball.GetComponent<Rigidbody>().isKinematic || Time.timeScale == 0) return null;
+		var left = inBlot;
+		inBlot = null;
+		if (left) Engine.Frame(input: () => ball.SendMessage("OnTriggerExit", left));
 		var rings = HelixGame.Instance.tower.Cast<Transform>().Select(t => t.GetComponent<HelixBlock>()).Where(b => b != null && !b.isThrow);
 		foreach (var ring in rings.OrderByDescending(b => b.transform.position.y).ToArray())
 		{
@@ -40,12 +45,19 @@ public static class Player
 			Engine.Frame(input: () => ball.transform.position = new Vector3(ball.transform.position.x, top, ball.transform.position.z));
 			var part = ring.partsInBlock.FirstOrDefault(p => p && p.mc.enabled && Under(p, ball.transform.position));
 			if (part == null) continue;
-			var hit = new Collision { collider = part.mc, contacts = new[] { new ContactPoint { point = ball.transform.position + new Vector3(0, -0.25f, 0), normal = Vector3.up } } };
+			var contact = ball.transform.position + new Vector3(0, -0.25f, 0);
+			inBlot = Engine.Objects.Where(g => g.activeInHierarchy && g.CompareTag("Blot")).Select(g => g.GetComponent<Collider>())
+				.FirstOrDefault(c => Vector3.Distance(c.transform.position, contact) <= c.bounds.extents.x);
+			if (inBlot) Engine.Frame(input: () => ball.SendMessage("OnTriggerEnter", inBlot));
+			var hit = new Collision { collider = part.mc, contacts = new[] { new ContactPoint { point = contact, normal = Vector3.up } } };
 			Engine.Frame(input: () => ball.SendMessage("OnCollisionEnter", hit));
 			return part;
 		}
 		return null;
 	}
+
+	/// <summary>The blot trigger that the ball is inside, if any.</summary>
+	static Collider inBlot;
 
 	/// <summary>Whether the point lies over the part's arc, which starts at its own angle 0.</summary>
 	public static bool Under(HelixPart part, Vector3 point)

@@ -52,12 +52,14 @@ public class HelixTests
 		Assert.Single(first.blots);
 		Assert.Equal(theme.towerColor, first.blots[0].GetComponent<SpriteRenderer>().color);
 		Assert.True(HelixBall.Instance.GetComponent<Rigidbody>().velocity.y > 0);
-		// The ball rests on the ring: with no turn it bounces on the same part again.
+		// The ball rests on the ring: with no turn it bounces on the same part again, inside its blot.
 		Assert.Same(first, Player.Drop());
+		Assert.Single(first.blots);
 
 		Aim(() => !Over(rings[0]) && Over(rings[1]));
 		var second = Player.Drop();
 		Assert.Same(rings[1], second.parentBlock);
+		Assert.Single(second.blots);
 		Assert.True(rings[0].isThrow);
 		Assert.All(rings[0].partsInBlock, p => Assert.False(p.mc.enabled));
 		Assert.Empty(first.blots);
