@@ -41,7 +41,9 @@ public static class Status
 		s["unlocked"] = SelectGenerator.Instance.levelItems.Count(i => i.lockItem.gameObject.activeSelf && i.lockItem.available).ToString();
 		s["made"] = PlayerPrefs.GetInt("PresetCounter", -1) + 1 + "";
 		if (GoogleMobileAds.Api.BannerView.last != null) s["banner"] = GoogleMobileAds.Api.BannerView.last.visible ? "shown" : "hidden";
-		s["tilt"] = GameObject.Find("Tilt").transform.eulerAngles.x.ToString("F0");
+		// The Tilt object's pitch over a whole turn, which its Euler x (folded into -90..90) is not.
+		var pitch = GameObject.Find("Tilt").transform.rotation * Vector3.forward;
+		s["tilt"] = ((System.MathF.Atan2(-pitch.y, pitch.z) * Mathf.Rad2Deg + 360) % 360).ToString("F0");
 		var panels = Engine.Objects.Where(o => o.activeInHierarchy
 			&& (o.name.EndsWith("Panel") || o.name.EndsWith("Dialog") || o.name == "Menu" || o.name == "MainMenu"));
 		s["showing"] = string.Join("+", panels.Select(p => p.name).OrderBy(n => n));
@@ -62,7 +64,7 @@ public static class Status
 		s["hint"] = Named("NewHint").GetComponent<TweenAlphaReverser>().enabled.ToString();
 		if (GoogleMobileAds.Api.BannerView.last != null) s["banner size"] = GoogleMobileAds.Api.BannerView.last.size.width + "x" + GoogleMobileAds.Api.BannerView.last.size.height;
 		var sound = SoundPlayer.Instance;
-		s["sound"] = string.Join("+", sound.transform.Cast<Transform>().Select(t => t.name).Append(sound.loopSoundSource.isPlaying ? "loop " + sound.loopSoundSource.clip.name : "no loop")) + (sound.loopSoundSource.mute ? " muted" : "");
+		s["sound"] = string.Join("+", sound.transform.Cast<Transform>().Select(t => t.name + (t.GetComponent<AudioSource>().mute ? " muted" : "")).Append(sound.loopSoundSource.isPlaying ? "loop " + sound.loopSoundSource.clip.name : "no loop")) + (sound.loopSoundSource.mute ? " muted" : "");
 		var equipment = Named("Hero").GetComponent<InvEquipment>();
 		s["equipped"] = string.Join("+", new[] { InvBaseItem.Slot.Weapon, InvBaseItem.Slot.Armor, InvBaseItem.Slot.Trinket }.Select(equipment.GetItem).Where(i => i != null).Select(i => i.name + " L" + i.itemLevel));
 		s["slot"] = Named("WeaponSlot").GetComponent<UILabel>().text;

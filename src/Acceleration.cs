@@ -2,14 +2,18 @@ using UnityEngine;
 
 public class Acceleration : MonoBehaviour {
 
+	// The angles are kept here: read back from the rotation, x folds at 90 degrees and y and z flip.
+	Vector3 angles;
+
 	void Start () {
-	
+		angles = transform.eulerAngles;
 	}
 	
 	// Update is called once per frame
 	void Update () {
         // Tilt is added every frame, so rotation keeps growing: an acceleration x of 0.5 adds 5
         // degrees per frame.
-        transform.eulerAngles = new Vector3(transform.eulerAngles.x + Input.acceleration.x * 10, transform.eulerAngles.y, transform.eulerAngles.z);
+        angles.x += Input.acceleration.x * 10;
+        transform.eulerAngles = angles;
 	}
 }

@@ -238,6 +238,21 @@ public class AdMob : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The ads go with this component, so a copy that is not kept across loads leaves none behind.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (bannerView != null)
+        {
+            bannerView.Destroy();
+        }
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
+    }
+
     public string normalBannerID = string.Empty;
     public string interstitialBannerID = string.Empty;
     public string rewardedBasedVideoID = string.Empty;
@@ -277,10 +292,12 @@ public class AdMob : MonoBehaviour
         // mConfig.
         if (GetDeviceDefaultOrientation() == 0)
         {
+            bannerView.Destroy();
             bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
         }
         else if (GetDeviceDefaultOrientation() == 2)
         {
+            bannerView.Destroy();
             bannerView = new BannerView(adUnitId, AdSize.Leaderboard, AdPosition.Bottom);
         }
 
@@ -354,12 +371,13 @@ public class AdMob : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows only when the cooldown allows and an ad is loaded; an unloaded ad leaves
-    /// intBannerCanShow true so a later call can still show.
+    /// Shows only when the cooldown allows and an ad is loaded; an unloaded ad, or none yet (a
+    /// scene load runs before Start requests it), leaves intBannerCanShow true so a later call
+    /// can still show.
     /// </summary>
     public void ShowInterstitialBanner()
     {
-        if (intBannerCanShow)
+        if (intBannerCanShow && interstitial != null)
         {
             if (interstitial.IsLoaded())
             {
@@ -387,15 +405,16 @@ public class AdMob : MonoBehaviour
         }
     }
     /// <summary>
-    /// Throws if useNormalBanner was off, since bannerView is never created then.
+    /// Does nothing until RequestBanner has created bannerView: never if useNormalBanner was off,
+    /// and not yet when a scene load runs before Start.
     /// </summary>
     public void ShowNormalBanner()
     {
-        bannerView.Show();
+        if (bannerView != null) bannerView.Show();
     }
     public void HideNormalBanner()
     {
-        bannerView.Hide();
+        if (bannerView != null) bannerView.Hide();
     }
 
     /// <summary>
@@ -549,6 +568,11 @@ public class AdMob : MonoBehaviour
     /// </summary>
     public int GetDeviceDefaultOrientation()
     {
+        // Only an Android device has the Java classes below; elsewhere the banner is the portrait one.
+        if (Application.platform != RuntimePlatform.Android)
+        {
+            return PORTRAIT;
+        }
 
         // The Java objects are fetched once and kept; only Android devices have these classes.
         if (mWindowManager == null || mConfig == null)

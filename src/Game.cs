@@ -806,6 +806,7 @@ public class Game : MonoBehaviour
 		screenImage.Apply();
 		byte[] imageBytes = screenImage.EncodeToPNG();
 		System.IO.File.WriteAllBytes(path, imageBytes);
+		Destroy(screenImage);
 		created = true;
 	}
 
@@ -813,6 +814,10 @@ public class Game : MonoBehaviour
 	{
 		isProcessing = true;
 		yield return new WaitForEndOfFrame();
+		if (photo != null)
+		{
+			Destroy(photo);
+		}
 		photo = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 		photo.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0, false);
 		photo.Apply();

@@ -123,8 +123,8 @@ public class Item : MonoBehaviour {
                 texture = Resources.Load("default") as Texture2D;
             }
             // Color index 7 is drawn as white in the preview instead of being looked up in
-            // colors2.
-            var color = colorIndex == 7 ? Color.white : Game.I.colors2[colorIndex];
+            // colors2, and -1 as grey, as SetMakedTextures draws it.
+            var color = colorIndex == 7 ? Color.white : colorIndex == -1 ? Game.I.grey : Game.I.colors2[colorIndex];
             if (i == 0) {
                 side1.mainTexture = texture;
                 side1.color = color;

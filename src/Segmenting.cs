@@ -392,8 +392,8 @@ public class Segmenting : MonoBehaviour
         mat1.SetTextureOffset("_SecondTex", new Vector2(0.02f, 0.02f));
         mat3.SetTextureOffset("_SecondTex", new Vector2(0.02f, 0.02f));
 
-        mat2.SetTextureOffset("_SecondTex", new Vector2(0.045f, 0.05f));
-        mat4.SetTextureOffset("_SecondTex", new Vector2(0.045f, 0.05f));
+        mat2.SetTextureOffset("_SecondTex", new Vector2(0.045f, 0.04f));
+        mat4.SetTextureOffset("_SecondTex", new Vector2(0.045f, 0.04f));
 
         // Goes from UI camera to screen to the first game camera, so the board lines up with the
         // UI point at any screen size.

@@ -62,25 +62,31 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 	/// award.
 	/// </summary>
 	private float timer;
+	private int timerFrame = -1;
 	public virtual void OnDrag(PointerEventData data)
 	{
 		// The timer only advances while a drag event arrives, so currency accrues per stretch of
 		// continuous dragging, one unit each time the timer runs out.
-		if (timer > 0){
-			timer -= Time.deltaTime;
-		}else{
-			if (RewardedVideoController.Instance != null)
-				RewardedVideoController.Instance.AddCurrency (1, -1);
-			timer = time;
+		// It counts once a frame, however many fingers drag in it.
+		if (timerFrame != Time.frameCount) {
+			timerFrame = Time.frameCount;
+			if (timer > 0){
+				timer -= Time.deltaTime;
+			}else{
+				if (RewardedVideoController.Instance != null)
+					RewardedVideoController.Instance.AddCurrency (1, -1);
+				timer = time;
+			}
 		}
-		// If no tracked finger matches, currFinger keeps the previous finger, or stays null when
-		// none has ever been tracked, and the dereference below throws.
+		// A drag from a touch that is not tracked (past maxFingers) turns nothing.
+		currFinger = null;
 		foreach (var finger in fingers) {
 			if (finger.data == data) {
 				currFinger = finger;
 				break;
 			}
 		}
+		if (currFinger == null) return;
 		RectTransformUtility.ScreenPointToWorldPointInRectangle (main, currFinger.data.position, cam, out mainPos);
 		// Direction is decided only by the vertical movement since the last event; zero movement
 		// counts as down.

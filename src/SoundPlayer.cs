@@ -106,6 +106,7 @@ public class SoundPlayer : MonoBehaviour
 
 		_tempObject.name = "OneShotObject_" + postfix;
 
+		_tempAudioSource.mute = isSoundMuted;
 		_tempAudioSource.PlayOneShot(clip);
 
 		// The object removes itself when the clip has finished playing.
@@ -137,8 +138,9 @@ public class SoundPlayer : MonoBehaviour
 							loopSoundSource.Play();
 						}
 					}
-					else
+					else if (!loopObjectsList.ContainsKey(postfix))
 					{
+						// As above, a loop already playing under this postfix keeps going.
 						CreateLoopObject(clip, postfix);
 					}
 				}
@@ -174,9 +176,8 @@ public class SoundPlayer : MonoBehaviour
 
 		_tempAudioSource.clip = sounds[clip.name];
 		_tempAudioSource.loop = true;
+		_tempAudioSource.mute = isSoundMuted;
 		_tempAudioSource.Play();
-		// The same postfix used twice makes Add throw after the new object has already started
-		// playing.
 		loopObjectsList.Add(postfix, _tempObject);
 	}
 
@@ -211,10 +212,16 @@ public class SoundPlayer : MonoBehaviour
 
 	public void MuteSounds(bool flag)
 	{
-        // Affects only the sources in the array, not the one-shot objects created at runtime.
+        // Mutes the sources in the array and the loop objects; the one-shot and loop objects
+        // created later take the flag too.
+        isSoundMuted = flag;
         foreach (var item in sources)
         {
             item.mute = flag;
+        }
+        foreach (var item in loopObjectsList.Values)
+        {
+            item.GetComponent<AudioSource>().mute = flag;
         }
 	}
 

@@ -84,16 +84,18 @@ public class MakeTests
 		TestScene.Start("Make");
 		MakeAndSave(1, 5);
 		MakeAndSave(2, 3);
+		// A side saved with colour -1 is grey.
+		PlayerPrefs.SetString("Preset1", "easy2a,-1,-1,3");
 		var previews = OpenMadeDesigns();
 		Assert.Equal(new[] { 1, 2 }, previews.Select(p => p.makedNum));
 		Assert.Same(Resources.Load("Easy/easy2a"), previews[1].side1.mainTexture);
 		Assert.Same(Resources.Load("default"), previews[1].side2.mainTexture);
-		Assert.Equal(Game.I.colors2[3], previews[1].side2.color);
+		Assert.Equal((Game.I.grey, Game.I.colors2[3]), (previews[1].side1.color, previews[1].side2.color));
 
 		Engine.Frame(input: () => previews[1].gameObject.SendMessage("OnClick"));
 		Assert.Equal(Game.MenuState.Game, Game.I.menuState);
 		Assert.Same(Resources.Load("Easy/easy2a"), TestScene.Side(0));
-		Assert.Equal(Game.I.colors[3], TestScene.Tint(1));
+		Assert.Equal((Game.I.grey, Game.I.colors[3]), (TestScene.Tint(0), TestScene.Tint(1)));
 	}
 
 	[Fact]

@@ -41,6 +41,29 @@ public class ServiceTests
 		Application.LoadLevel(SceneBuilder.Main);
 		Assert.True(BannerView.last.visible);
 
+		// A scene's own ad object, not kept across loads, off Android: the load reaches it before
+		// its Start requests the ads, and the next load takes them with it.
+		var build = Application.sceneBuilder;
+		AdMob own = null;
+		Application.sceneBuilder = n =>
+		{
+			build(n);
+			if (n != SceneBuilder.Helix) return;
+			own = new GameObject("SceneAds").AddComponent<AdMob>();
+			own.scenesToShowIntBanner = new[] { Application.loadedLevel };
+			own.scenesToShowNormalBanner = new[] { 0 };
+		};
+		Application.platform = RuntimePlatform.WindowsEditor;
+		Application.LoadLevel(SceneBuilder.Helix);
+		Engine.Frame();
+		var (banner, interstitial) = (BannerView.last, InterstitialAd.last);
+		Assert.Same(AdSize.Banner, banner.size);
+		Assert.True(interstitial.IsLoaded());
+		Application.platform = RuntimePlatform.Android;
+		Application.LoadLevel(SceneBuilder.Main);
+		Assert.True(banner.destroyed && interstitial.destroyed);
+		Application.sceneBuilder = build;
+
 		int finished = 0, not = 0;
 		AdMob.RewardedVideoShownEvent yes = () => finished++;
 		AdMob.RewardedVideoNotShownEvent no = () => not++;
@@ -104,6 +127,9 @@ public class ServiceTests
 		sp.SetLoopVolume(0.5f);
 		sp.SetLoopPitch(2f);
 		Assert.Equal((0.5f, 0.5f, 2f), (sp.loopSoundSource.volume, named.volume, sp.loopSoundSource.pitch));
+		// The same postfix again leaves the playing loop as it is, and one stop ends it.
+		sp.PlayLoopSound(Clip("music"), 0, "ui");
+		Assert.Single(sp.transform.Cast<Transform>(), t => t.name == "LoopSoundObject_ui");
 		sp.StopLoopSound("ui");
 		Engine.Frame();
 		Assert.Null(sp.transform.Find("LoopSoundObject_ui"));
@@ -121,10 +147,16 @@ public class ServiceTests
 		Engine.Frames(70);
 		Assert.False(sp.loopSoundSource.isPlaying);
 
+		sp.PlayLoopSound(Clip("click"), 0, "ui");
 		Player.Click("SoundToggle");
 		Assert.True(sp.sources.All(s => s.mute));
+		// Muted, the playing loop, a new one-shot and a new loop are silent too.
+		sp.PlaySound(Clip("hit"));
+		sp.PlayLoopSound(Clip("music"), 0, "bg");
+		Assert.All(new[] { "LoopSoundObject_ui", "OneShotObject_hit", "LoopSoundObject_bg" }, n => Assert.True(sp.transform.Find(n).GetComponent<AudioSource>().mute));
 		Player.Click("SoundToggle");
 		Assert.False(sp.loopSoundSource.mute);
+		Assert.False(sp.transform.Find("LoopSoundObject_ui").GetComponent<AudioSource>().mute);
 
 		sp.PlaySound(new AudioClip { name = "boom" });
 		sp.PlayLoopSound(null);
@@ -178,6 +210,10 @@ public class ServiceTests
 			var e = m.GetMatrix("_Rotation").rotation.eulerAngles;
 			Assert.Equal((20f, 40f, 10f), (System.MathF.Round(e.x), System.MathF.Round(e.y), System.MathF.Round(e.z)));
 		}
+		// Past 90 degrees the Tilt object goes on turning: 100 degrees after 20 frames.
+		Engine.Frames(16);
+		var f = tilt.rotation * Vector3.forward;
+		Assert.Equal((-0.985f, -0.174f), (System.MathF.Round(f.y, 3), System.MathF.Round(f.z, 3)));
 	}
 
 	[Fact]

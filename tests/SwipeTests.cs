@@ -64,6 +64,13 @@ public class SwipeTests
 		sc.OnPointerDown(first);
 		sc.OnPointerDown(second);
 		Assert.Single(sc.fingers);
+		// The ignored touch's drag turns nothing and leaves the tracked finger, moved since, as it was.
+		sc.OnDrag(second);
+		sc.OnDrag(first);
+		var last = sc.fingers[0].lastPos;
+		first.position = new Vector2(540, 1500);
+		sc.OnDrag(second);
+		Assert.Equal(last, sc.fingers[0].lastPos);
 		sc.OnPointerUp(second);
 		Assert.Single(sc.fingers);
 		sc.OnPointerUp(first);

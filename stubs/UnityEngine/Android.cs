@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Android bridge (AndroidJavaClass, AndroidJavaObject): a device
 // with an activity whose window manager and configuration report what the host sets in
-// AndroidDevice. Only the calls that the project makes are answered.
+// AndroidDevice. Only the calls that the project makes are answered, and only on Android.
 using System;
 
 namespace UnityEngine
@@ -16,7 +16,11 @@ namespace UnityEngine
 	{
 		protected readonly string className;
 
-		public AndroidJavaObject(string className) { this.className = className; }
+		public AndroidJavaObject(string className)
+		{
+			if (Application.platform != RuntimePlatform.Android) throw new InvalidOperationException("Java objects exist only on Android");
+			this.className = className;
+		}
 
 		public T Call<T>(string method, params object[] args)
 		{

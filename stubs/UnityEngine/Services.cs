@@ -87,9 +87,13 @@ namespace UnityEngine
 			assets.Where(p => p.Key.StartsWith(folder + "/")).OrderBy(p => p.Key).Select(p => p.Value).ToArray();
 	}
 
+	public enum RuntimePlatform { Android, WindowsEditor }
+
 	public static class Application
 	{
 		public static bool isPlaying = true;
+		/// <summary>The platform the game runs on: the pretend device is an Android phone unless the host says otherwise.</summary>
+		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "persistent-data");
 		/// <summary>The scenes of the build, in build order; the host fills it.</summary>
 		public static List<string> levels = new List<string>();
@@ -132,6 +136,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			platform = RuntimePlatform.Android;
 			loadedLevelName = "";
 			loads.Clear();
 		}
