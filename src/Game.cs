@@ -226,7 +226,7 @@ public class Game : MonoBehaviour
 
 	private Texture2D photo;
 
-	private float lerpAngle;
+	private float flipTargetY;
 
 	public bool rotate;
 
@@ -259,23 +259,23 @@ public class Game : MonoBehaviour
 				Segmenting.I.pat = 1;
 			}
 		}
-		if ((bool)Segmenting.I && menuState == MenuState.Main)
+		if (Segmenting.I && menuState == MenuState.Main)
 		{
 			Segmenting.I.ChangePattern();
 		}
 		if (menuState == MenuState.Make)
 		{
 			ShowMake();
-			MakeAnalitycsEvent(menuState);
+			MakeAnalyticsEvent(menuState);
 		}
 		if (menuState == MenuState.Painter)
 		{
 			ShowPainter();
-			MakeAnalitycsEvent(menuState);
+			MakeAnalyticsEvent(menuState);
 		}
 		if (menuState == MenuState.Photo)
 		{
-			MakeAnalitycsEvent(menuState);
+			MakeAnalyticsEvent(menuState);
 		}
 		if (menuState == MenuState.MaskSelect)
 		{
@@ -286,10 +286,10 @@ public class Game : MonoBehaviour
 		}
 		// -1 means no preset has been saved yet, so the first preset key gets the suffix 0
 		// (presetCounter + 1).
-		presetCounter = ((!PlayerPrefs.HasKey("PresetCounter")) ? (-1) : PlayerPrefs.GetInt("PresetCounter"));
+		presetCounter = PlayerPrefs.HasKey("PresetCounter") ? PlayerPrefs.GetInt("PresetCounter") : -1;
 	}
 
-	private void MakeAnalitycsEvent(MenuState modeName)
+	private void MakeAnalyticsEvent(MenuState modeName)
 	{
 	}
 
@@ -350,26 +350,25 @@ public class Game : MonoBehaviour
 
 	private void Update()
 	{
-		// Flip animation for the second paint side. lerpAngle is a screen-space y that starts at
+		// Flip animation for the second paint side. flipTargetY is a screen-space y that starts at
 		// -100 (set in SetPaintTexture) and eases 5% per frame toward pixelHeight + 200. It stops
 		// once it passes pixelHeight + 100, so it ends in finite time, for example after about
 		// 2200 px on a 2000 px screen.
-		if (rotate && paintSide == PaintSide.Second && menuState == MenuState.Painter && lerpAngle < (float)(SequinsController.I.cam.pixelHeight + 100))
+		if (rotate && paintSide == PaintSide.Second && menuState == MenuState.Painter && flipTargetY < SequinsController.I.cam.pixelHeight + 100)
 		{
 			// The controller stays disabled during the animation so touch input cannot fight the
 			// scripted rotation.
 			SequinsController.I.enabled = false;
-			lerpAngle = Mathf.Lerp(lerpAngle, SequinsController.I.cam.pixelHeight + 200, 0.05f);
-			GameObject[] objs = SequinsController.I.objs.ToArray();
-			foreach (GameObject gameObject in objs)
+			flipTargetY = Mathf.Lerp(flipTargetY, SequinsController.I.cam.pixelHeight + 200, 0.05f);
+			foreach (GameObject sequin in SequinsController.I.objs)
 			{
-				RectTransformUtility.ScreenPointToWorldPointInRectangle(SequinsController.I.main, new Vector2(SequinsController.I.cam.pixelWidth / 2, lerpAngle), SequinsController.I.cam, out SequinsController.I.mainPos);
-				Quaternion quaternion = Quaternion.LookRotation(new Vector3(gameObject.transform.position.x, SequinsController.I.mainPos.y, gameObject.transform.position.z - 0.2f) - gameObject.transform.position, Vector3.up);
+				RectTransformUtility.ScreenPointToWorldPointInRectangle(SequinsController.I.main, new Vector2(SequinsController.I.cam.pixelWidth / 2, flipTargetY), SequinsController.I.cam, out SequinsController.I.mainPos);
+				Quaternion rotation = Quaternion.LookRotation(new Vector3(sequin.transform.position.x, SequinsController.I.mainPos.y, sequin.transform.position.z - 0.2f) - sequin.transform.position, Vector3.up);
 				// The rotation is rebuilt by hand with x = 0 and w = 0 and a random y in 0.8 to
 				// 1.2. Only z is kept from the look rotation, which gives each sequin a small
 				// random tilt.
-				quaternion = new Quaternion(0f, 1f + UnityEngine.Random.Range(-0.2f, 0.2f), quaternion.z, 0f);
-				gameObject.transform.rotation = quaternion;
+				rotation = new Quaternion(0f, 1f + UnityEngine.Random.Range(-0.2f, 0.2f), rotation.z, 0f);
+				sequin.transform.rotation = rotation;
 			}
 			CheckActive();
 		}
@@ -381,7 +380,7 @@ public class Game : MonoBehaviour
 		hardButton.sprite2D = hardButtonStrites[1];
 		hardGrid.SetActive(true);
 		mode = Mode.Hard;
-		if ((bool)SelectGenerator.Instance)
+		if (SelectGenerator.Instance)
 		{
 			SelectGenerator.Instance.UpdateItemsAndShow((int)mode);
 		}
@@ -394,7 +393,7 @@ public class Game : MonoBehaviour
 		easyButton.sprite2D = easyButtonStrites[1];
 		easyGrid.SetActive(true);
 		mode = Mode.Easy;
-		if ((bool)SelectGenerator.Instance)
+		if (SelectGenerator.Instance)
 		{
 			SelectGenerator.Instance.UpdateItemsAndShow((int)mode);
 		}
@@ -450,16 +449,16 @@ public class Game : MonoBehaviour
 		int numberLevels = 30;
 		for (int i = 0; i < quizCategoriesGrid.transform.childCount; i++)
 		{
-			QuizCategoryItem component = quizCategoriesGrid.transform.GetChild(i).GetComponent<QuizCategoryItem>();
+			QuizCategoryItem categoryItem = quizCategoriesGrid.transform.GetChild(i).GetComponent<QuizCategoryItem>();
 			// Children are matched by GameObject name, so each category item must be named exactly
 			// like its QuizMode member.
-			if (((UnityEngine.Object)component).name == quizMode.ToString())
+			if (categoryItem.name == quizMode.ToString())
 			{
-				numberLevels = component.numberLevels;
-				Debug.Log((object)("numberLevels: " + numberLevels));
+				numberLevels = categoryItem.numberLevels;
+				Debug.Log("numberLevels: " + numberLevels);
 			}
 		}
-		if ((bool)QuizCategorySelect.Instance)
+		if (QuizCategorySelect.Instance)
 		{
 			QuizCategorySelect.Instance.UpdateItemsAndShow((int)quizMode, numberLevels);
 		}
@@ -467,10 +466,9 @@ public class Game : MonoBehaviour
 
 	public void CloseQuizCategories()
 	{
-		GameObject[] array = quizLevelsGrids;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject obj in quizLevelsGrids)
 		{
-			gameObject.SetActive(false);
+			obj.SetActive(false);
 		}
 		backBtn.SetActive(false);
 	}
@@ -522,20 +520,18 @@ public class Game : MonoBehaviour
 			menuBtn.SetActive(false);
 			backBtn.SetActive(true);
 		}
-		GameObject[] array = gameObjs;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject obj in gameObjs)
 		{
-			gameObject.SetActive(show);
+			obj.SetActive(show);
 		}
-		GameObject[] objs = SequinsController.I.objs.ToArray();
-		foreach (GameObject gameObject2 in objs)
+		foreach (GameObject sequin in SequinsController.I.objs)
 		{
 			// The target point sits 10 px below the screen bottom, so the sequins tilt toward the
 			// lower side.
 			RectTransformUtility.ScreenPointToWorldPointInRectangle(SequinsController.I.main, new Vector2(SequinsController.I.cam.pixelWidth / 2, -10f), SequinsController.I.cam, out SequinsController.I.mainPos);
-			Quaternion quaternion = Quaternion.LookRotation(new Vector3(gameObject2.transform.position.x, SequinsController.I.mainPos.y, gameObject2.transform.position.z - 0.2f) - gameObject2.transform.position, Vector3.up);
-			quaternion = new Quaternion(0f, 1f + UnityEngine.Random.Range(-0.2f, 0.2f), quaternion.z, 0f);
-			gameObject2.transform.rotation = quaternion;
+			Quaternion rotation = Quaternion.LookRotation(new Vector3(sequin.transform.position.x, SequinsController.I.mainPos.y, sequin.transform.position.z - 0.2f) - sequin.transform.position, Vector3.up);
+			rotation = new Quaternion(0f, 1f + UnityEngine.Random.Range(-0.2f, 0.2f), rotation.z, 0f);
+			sequin.transform.rotation = rotation;
 		}
 		CheckActive();
 	}
@@ -551,13 +547,12 @@ public class Game : MonoBehaviour
 				MakeGenerator.Instance.generated = true;
 				MakeGenerator.Instance.UpdateMakeItems();
 			}
-			GameObject[] objs = SequinsController.I.objs.ToArray();
-			foreach (GameObject gameObject in objs)
+			foreach (GameObject sequin in SequinsController.I.objs)
 			{
 				RectTransformUtility.ScreenPointToWorldPointInRectangle(SequinsController.I.main, new Vector2(SequinsController.I.cam.pixelWidth / 2, SequinsController.I.cam.pixelHeight / 2), SequinsController.I.cam, out SequinsController.I.mainPos);
-				Quaternion quaternion = Quaternion.LookRotation(new Vector3(gameObject.transform.position.x, SequinsController.I.mainPos.y, gameObject.transform.position.z - 0.4f) - gameObject.transform.position, Vector3.up);
-				quaternion = new Quaternion(0f, 1f + UnityEngine.Random.Range(-0.2f, 0.2f), quaternion.z, 0f);
-				gameObject.transform.rotation = quaternion;
+				Quaternion rotation = Quaternion.LookRotation(new Vector3(sequin.transform.position.x, SequinsController.I.mainPos.y, sequin.transform.position.z - 0.4f) - sequin.transform.position, Vector3.up);
+				rotation = new Quaternion(0f, 1f + UnityEngine.Random.Range(-0.2f, 0.2f), rotation.z, 0f);
+				sequin.transform.rotation = rotation;
 			}
 			CheckActive();
 		}
@@ -571,7 +566,7 @@ public class Game : MonoBehaviour
 		OpenMakeMenu();
 		OpenEasyMenu();
 		OpenHardMenu();
-		if ((bool)AdMob.Instance)
+		if (AdMob.Instance)
 		{
 			AdMob.Instance.ShowInterstitialBanner();
 		}
@@ -587,10 +582,9 @@ public class Game : MonoBehaviour
 			SequinsController.I.ClearFingers();
 			Segmenting.I.ChangePattern();
 		}
-		GameObject[] array = menuObjs;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject obj in menuObjs)
 		{
-			gameObject.SetActive(show);
+			obj.SetActive(show);
 		}
 		// Quiz and QuizLevels are not listed here, so returning to Main in those modes leaves the
 		// grids as they were.
@@ -615,13 +609,12 @@ public class Game : MonoBehaviour
 	{
 		Segmenting.I.SetTexture(null, 1, colors[1]);
 		Segmenting.I.SetTexture(null, 0, colors[2]);
-		GameObject[] objs = SequinsController.I.objs.ToArray();
-		foreach (GameObject gameObject in objs)
+		foreach (GameObject sequin in SequinsController.I.objs)
 		{
 			RectTransformUtility.ScreenPointToWorldPointInRectangle(SequinsController.I.main, new Vector2(SequinsController.I.cam.pixelWidth / 2, -100f), SequinsController.I.cam, out SequinsController.I.mainPos);
-			Quaternion quaternion = Quaternion.LookRotation(new Vector3(gameObject.transform.position.x, SequinsController.I.mainPos.y, gameObject.transform.position.z - 0.2f) - gameObject.transform.position, Vector3.up);
-			quaternion = new Quaternion(0f, 1f, quaternion.z, 0f);
-			gameObject.transform.rotation = quaternion;
+			Quaternion rotation = Quaternion.LookRotation(new Vector3(sequin.transform.position.x, SequinsController.I.mainPos.y, sequin.transform.position.z - 0.2f) - sequin.transform.position, Vector3.up);
+			rotation = new Quaternion(0f, 1f, rotation.z, 0f);
+			sequin.transform.rotation = rotation;
 		}
 		if (show)
 		{
@@ -629,17 +622,15 @@ public class Game : MonoBehaviour
 			ShowMain(false);
 			Segmenting.I.ChangePattern();
 		}
-		GameObject[] array = mainMenuObjs;
-		foreach (GameObject gameObject2 in array)
+		foreach (GameObject obj in mainMenuObjs)
 		{
-			gameObject2.SetActive(show);
+			obj.SetActive(show);
 		}
-		GameObject[] objs2 = SequinsController.I.objs.ToArray();
-		foreach (GameObject gameObject3 in objs2)
+		foreach (GameObject sequin in SequinsController.I.objs)
 		{
-			// This changes y without renormalizing, so the quaternion may no longer be unit
+			// This changes y without renormalizing, so the rotation may no longer be unit
 			// length.
-			gameObject3.transform.rotation = new Quaternion(gameObject3.transform.rotation.x, gameObject3.transform.rotation.y + UnityEngine.Random.Range(-0.1f, 0.1f), gameObject3.transform.rotation.z, gameObject3.transform.rotation.w);
+			sequin.transform.rotation = new Quaternion(sequin.transform.rotation.x, sequin.transform.rotation.y + UnityEngine.Random.Range(-0.1f, 0.1f), sequin.transform.rotation.z, sequin.transform.rotation.w);
 		}
 		CheckActive();
 	}
@@ -663,10 +654,9 @@ public class Game : MonoBehaviour
 				photocamTexture.SetActive(show);
 			}
 		}
-		GameObject[] array = photoMenuObjs;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject obj in photoMenuObjs)
 		{
-			gameObject.SetActive(show);
+			obj.SetActive(show);
 		}
 		captureDoneButton.SetActive(false);
 		photoMode = PhotoMode.Camera;
@@ -716,10 +706,9 @@ public class Game : MonoBehaviour
 
 	public void CapturePhoto()
 	{
-		GameObject[] array = photoMenuObjs;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject obj in photoMenuObjs)
 		{
-			gameObject.SetActive(false);
+			obj.SetActive(false);
 		}
 		UICam.SetActive(true);
 		if (!isProcessing)
@@ -734,15 +723,13 @@ public class Game : MonoBehaviour
 	public void SetPhoto()
 	{
 		Segmenting.I.ChangePattern();
-		GameObject[] array = photoMenuObjs;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject obj in photoMenuObjs)
 		{
-			gameObject.SetActive(false);
+			obj.SetActive(false);
 		}
-		GameObject[] array2 = gameObjs;
-		foreach (GameObject gameObject2 in array2)
+		foreach (GameObject obj in gameObjs)
 		{
-			gameObject2.SetActive(true);
+			obj.SetActive(true);
 		}
 		Segmenting.I.SetTexture(null, 1, colors[4]);
 		Segmenting.I.SetTexture(photo, 0, colors[7]);
@@ -751,30 +738,26 @@ public class Game : MonoBehaviour
 	public void SaveMakedColor()
 	{
 		RewardedVideoController.Instance.UpdateCurrencyUI();
-		int num = currentColors[0];
-		int num2 = currentColors[1];
 		// The preset is saved as "tex0,tex1,color0,color1", and a missing texture is written as
 		// -1. It is keyed presetName + (presetCounter + 1), the number presetCounter holds after
 		// the increment below.
-		PlayerPrefs.SetString(presetName + (presetCounter + 1), ((!currentTextures[0]) ? "-1" : ((UnityEngine.Object)currentTextures[0]).name) + "," + ((!currentTextures[1]) ? "-1" : ((UnityEngine.Object)currentTextures[1]).name) + "," + num + "," + num2);
-		Debug.Log((object)("Saved string: " + ((!currentTextures[0]) ? "-1" : ((UnityEngine.Object)currentTextures[0]).name) + "," + ((!currentTextures[1]) ? "-1" : ((UnityEngine.Object)currentTextures[1]).name) + "," + num + "," + num2));
-		GameObject[] objs = SequinsController.I.objs.ToArray();
-		foreach (GameObject gameObject in objs)
+		PlayerPrefs.SetString(presetName + (presetCounter + 1), (currentTextures[0] ? currentTextures[0].name : "-1") + "," + (currentTextures[1] ? currentTextures[1].name : "-1") + "," + currentColors[0] + "," + currentColors[1]);
+		Debug.Log("Saved string: " + (currentTextures[0] ? currentTextures[0].name : "-1") + "," + (currentTextures[1] ? currentTextures[1].name : "-1") + "," + currentColors[0] + "," + currentColors[1]);
+		foreach (GameObject sequin in SequinsController.I.objs)
 		{
 			RectTransformUtility.ScreenPointToWorldPointInRectangle(SequinsController.I.main, new Vector2(SequinsController.I.cam.pixelWidth / 2, SequinsController.I.cam.pixelHeight / 2), SequinsController.I.cam, out SequinsController.I.mainPos);
-			Quaternion quaternion = Quaternion.LookRotation(new Vector3(gameObject.transform.position.x, SequinsController.I.mainPos.y, gameObject.transform.position.z - 0.2f) - gameObject.transform.position, Vector3.up);
-			quaternion = new Quaternion(0f, 1f + UnityEngine.Random.Range(-0.3f, 0.3f), quaternion.z, 0f);
-			gameObject.transform.rotation = quaternion;
+			Quaternion rotation = Quaternion.LookRotation(new Vector3(sequin.transform.position.x, SequinsController.I.mainPos.y, sequin.transform.position.z - 0.2f) - sequin.transform.position, Vector3.up);
+			rotation = new Quaternion(0f, 1f + UnityEngine.Random.Range(-0.3f, 0.3f), rotation.z, 0f);
+			sequin.transform.rotation = rotation;
 		}
 		UICam.SetActive(false);
 		CheckActive();
 		// Increments after the key is written. Capturescreenshot runs at the end of the frame and
 		// uses presetCounter, so its file number is the PlayerPrefs key's.
 		presetCounter++;
-		GameObject[] array = makeMenuObjs;
-		foreach (GameObject gameObject2 in array)
+		foreach (GameObject obj in makeMenuObjs)
 		{
-			gameObject2.SetActive(false);
+			obj.SetActive(false);
 		}
 		PlayerPrefs.SetInt("PresetCounter", presetCounter);
 		StartCoroutine("Capturescreenshot");
@@ -824,10 +807,9 @@ public class Game : MonoBehaviour
 		photoTexture.GetComponent<UITexture>().mainTexture = photo;
 		photoTexture.SetActive(true);
 		photocamTexture.SetActive(false);
-		GameObject[] array = photoMenuObjs;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject obj in photoMenuObjs)
 		{
-			gameObject.SetActive(true);
+			obj.SetActive(true);
 		}
 		captureButton.SetActive(false);
 		isProcessing = false;
@@ -837,15 +819,13 @@ public class Game : MonoBehaviour
 	{
 		yield return new WaitForEndOfFrame();
 		UICam.SetActive(true);
-		GameObject[] array = makeMenuObjs;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject obj in makeMenuObjs)
 		{
-			gameObject.SetActive(false);
+			obj.SetActive(false);
 		}
-		GameObject[] array2 = gameObjs;
-		foreach (GameObject gameObject2 in array2)
+		foreach (GameObject obj in gameObjs)
 		{
-			gameObject2.SetActive(true);
+			obj.SetActive(true);
 		}
 		SequinsController.I.RotateAllDown();
 	}
@@ -864,24 +844,21 @@ public class Game : MonoBehaviour
 			paintSide = PaintSide.Second;
 			// Starts the flip animation in Update below the screen. The same call clears the
 			// second canvas so the new side starts blank.
-			lerpAngle = -100f;
+			flipTargetY = -100f;
 			PictureManager.Instance.ClearTexture(paintTexture1);
 			SetPainterSettings.I.SendMessage("SetBaseTex", paintTexture1);
 			paintView.GetComponent<UITexture>().mainTexture = paintTexture1;
 			rotate = true;
 			break;
 		case PaintSide.Second:
-		{
 			Segmenting.I.SetTexture(paintTexture1, 0, colors[7]);
-			GameObject[] array = paintMenuObjs;
-			foreach (GameObject gameObject in array)
+			foreach (GameObject obj in paintMenuObjs)
 			{
-				gameObject.SetActive(false);
+				obj.SetActive(false);
 			}
-			GameObject[] array2 = gameObjs;
-			foreach (GameObject gameObject2 in array2)
+			foreach (GameObject obj in gameObjs)
 			{
-				gameObject2.SetActive(true);
+				obj.SetActive(true);
 			}
 			painterScr.SetActive(false);
 			ShowPainter(false);
@@ -890,12 +867,11 @@ public class Game : MonoBehaviour
 			SequinsController.I.RotateAllDown();
 			break;
 		}
-		}
 	}
 
 	public void PainterOff()
 	{
-		if ((bool)painterScr)
+		if (painterScr)
 		{
 			painterScr.SetActive(false);
 		}
@@ -903,7 +879,7 @@ public class Game : MonoBehaviour
 
 	public void PainterOn()
 	{
-		if ((bool)painterScr)
+		if (painterScr)
 		{
 			painterScr.SetActive(true);
 		}
@@ -912,8 +888,8 @@ public class Game : MonoBehaviour
 	public void SetBrushSize()
 	{
 		// Maps the slider range 0 to 1 onto brush sizes 5 to 45. For example, 0.5 gives 25.
-		int num = 5 + (int)(widthSlider.GetComponent<UISlider>().value * 40f);
-		SetPainterSettings.I.SendMessage("SetBrushSize", num);
+		int brushSize = 5 + (int)(widthSlider.GetComponent<UISlider>().value * 40f);
+		SetPainterSettings.I.SendMessage("SetBrushSize", brushSize);
 	}
 
 	public void SaveMode()
