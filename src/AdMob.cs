@@ -31,8 +31,8 @@ public class AdMob : MonoBehaviour
 
 
     /// <summary>
-    /// Return values of GetDeviceDefaultOrientation; RequestBanner tests for 0 and 2 literally, so
-    /// renumbering these changes which banner size is chosen.
+    /// Return values of GetDeviceDefaultOrientation; RequestBanner picks the banner size by
+    /// PORTRAIT and LANDSCAPE.
     /// </summary>
     public static int PORTRAIT = 0;
     public static int PORTRAIT_UPSIDEDOWN = 1;
@@ -81,7 +81,7 @@ public class AdMob : MonoBehaviour
     /// </summary>
     private bool intBannerCanShow = true;
     private bool startShowIntBanner = false;
-    private bool tempBool;
+    private bool sceneShowsNormalBanner;
 
 
 
@@ -125,17 +125,17 @@ public class AdMob : MonoBehaviour
                 // listed scenes and hides it elsewhere.
                 if (scenesToShowNormalBanner.Length > 0)
                 {
-                    tempBool = false;
+                    sceneShowsNormalBanner = false;
                     foreach (int sceneIndex in scenesToShowNormalBanner)
                     {
                         if (sceneIndex == UnityEngine.Application.loadedLevel)
                         {
                             ShowNormalBanner();
-                            tempBool = true;
+                            sceneShowsNormalBanner = true;
                         }
                     }
 
-                    if(!tempBool)
+                    if(!sceneShowsNormalBanner)
                     {
                         HideNormalBanner();
                     }
@@ -290,12 +290,12 @@ public class AdMob : MonoBehaviour
 
         // Each call queries the Android window manager; the first call caches mWindowManager and
         // mConfig.
-        if (GetDeviceDefaultOrientation() == 0)
+        if (GetDeviceDefaultOrientation() == PORTRAIT)
         {
             bannerView.Destroy();
             bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
         }
-        else if (GetDeviceDefaultOrientation() == 2)
+        else if (GetDeviceDefaultOrientation() == LANDSCAPE)
         {
             bannerView.Destroy();
             bannerView = new BannerView(adUnitId, AdSize.Leaderboard, AdPosition.Bottom);

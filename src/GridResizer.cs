@@ -33,9 +33,9 @@ public class GridResizer : MonoBehaviour
 		{
 			// When disableInactive is set, inactive items are unparented so the grid does not
 			// leave space for them. They stay in items and are still resized.
-			if (disableInactive && !((Component)item).gameObject.activeInHierarchy)
+			if (disableInactive && !item.gameObject.activeInHierarchy)
 			{
-				((Component)item).gameObject.transform.parent = null;
+				item.gameObject.transform.parent = null;
 			}
 		}
 		UpdateGrid();
@@ -45,35 +45,35 @@ public class GridResizer : MonoBehaviour
 	{
 		foreach (UI2DSprite item in items)
 		{
-			item.width = (int)((float)widget.width * SizeMultiplier);
+			item.width = (int)(widget.width * SizeMultiplier);
 			if (coliders)
 			{
-				((Component)item).GetComponent<BoxCollider>().size = new Vector3((float)item.width * coliderSizeMultiplier, (float)item.width * coliderSizeMultiplier, 0f);
+				item.GetComponent<BoxCollider>().size = new Vector3(item.width * coliderSizeMultiplier, item.width * coliderSizeMultiplier, 0f);
 			}
 		}
 		if (itemsWidgets.Count > 0)
 		{
-			foreach (UIWidget itemsWidget in itemsWidgets)
+			foreach (UIWidget itemWidget in itemsWidgets)
 			{
-				itemsWidget.width = (int)((float)widget.width * SizeMultiplier);
+				itemWidget.width = (int)(widget.width * SizeMultiplier);
 				if (coliders)
 				{
-					((Component)itemsWidget).GetComponent<BoxCollider>().size = new Vector3((float)itemsWidget.width * coliderSizeMultiplier, (float)itemsWidget.height * coliderSizeMultiplier, 0f);
+					itemWidget.GetComponent<BoxCollider>().size = new Vector3(itemWidget.width * coliderSizeMultiplier, itemWidget.height * coliderSizeMultiplier, 0f);
 				}
 			}
 		}
 		switch (grid.arrangement)
 		{
 		case UIGrid.Arrangement.Horizontal:
-			grid.cellWidth = (int)((float)widget.width * WidthMultiplier);
+			grid.cellWidth = (int)(widget.width * WidthMultiplier);
 			// Height is also based on widget width, so cell proportions stay fixed. Both
 			// arrangement cases do the same thing, and any other arrangement is not touched.
-			grid.cellHeight = (int)((float)widget.width * HeightMultiplier);
+			grid.cellHeight = (int)(widget.width * HeightMultiplier);
 			grid.Reposition();
 			break;
 		case UIGrid.Arrangement.Vertical:
-			grid.cellWidth = (int)((float)widget.width * WidthMultiplier);
-			grid.cellHeight = (int)((float)widget.width * HeightMultiplier);
+			grid.cellWidth = (int)(widget.width * WidthMultiplier);
+			grid.cellHeight = (int)(widget.width * HeightMultiplier);
 			grid.Reposition();
 			break;
 		}
@@ -85,15 +85,15 @@ public class GridResizer : MonoBehaviour
 		{
 			// Adds to the list and never clears it, so calling this again adds the same widgets
 			// twice.
-			itemsWidgets.Add(((Component)levelItem).GetComponent<UIWidget>());
+			itemsWidgets.Add(levelItem.GetComponent<UIWidget>());
 		}
 	}
 
-	public void SetSelectWidgets(List<SelectItem> levelItems)
+	public void SetSelectWidgets(List<SelectItem> selectItems)
 	{
-		foreach (SelectItem levelItem in levelItems)
+		foreach (SelectItem selectItem in selectItems)
 		{
-			itemsWidgets.Add(((Component)levelItem.lockItem).GetComponent<UIWidget>());
+			itemsWidgets.Add(selectItem.lockItem.GetComponent<UIWidget>());
 		}
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class HelixSelect : MonoBehaviour
 {
 
-    public static HelixSelect Instanse;
+    public static HelixSelect Instance;
     public GameObject[] selectObjs;
     public GameObject[] gameObjs;
     public GameObject selectButton;
@@ -14,7 +14,7 @@ public class HelixSelect : MonoBehaviour
     private void Awake()
     {
         // The last instance to awaken wins; other code reaches the picker through this field.
-        Instanse = this;
+        Instance = this;
     }
 
     void Update()

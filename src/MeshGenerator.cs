@@ -177,7 +177,7 @@ public class MeshGenerator : MonoBehaviour {
 		mesh.uv = uv;
 		mesh.RecalculateNormals();
 
-		GameObject newPart = Instantiate(partPrefab) as GameObject;
+		GameObject newPart = Instantiate(partPrefab);
 		newPart.transform.Rotate(Vector3.up, part.angleOffsetUnit * BlockGenerator.Instance.anglePerUnit);
 		newPart.GetComponent<MeshFilter>().mesh = mesh;
 		newPart.GetComponent<HelixPart>().mc.transform.localScale = new Vector3(1, 1.02f, 1); //Увеличиваем Hit-Боксы

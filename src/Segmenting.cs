@@ -236,8 +236,8 @@ public class Segmenting : MonoBehaviour
         pos.z = z;
         float startPosX = pos.x;
 
-        float uvWidth = 1.0f / (float)cols;
-        float uvHeight = 1.0f / (float)rows;
+        float uvWidth = 1.0f / cols;
+        float uvHeight = 1.0f / rows;
 
         // With scale 1 these give startYOffset 0.5, firstGapX 0.25, firstGapY 0.125 and bufOffset
         // 0.0625, so the second layer's first row sits 0.5625 above the first.
@@ -401,8 +401,8 @@ public class Segmenting : MonoBehaviour
         pos.z = z;
         float startPosX = pos.x;
 
-        float uvWidth = 1.0f / (float)cols;
-        float uvHeight = 1.0f / (float)rows;
+        float uvWidth = 1.0f / cols;
+        float uvHeight = 1.0f / rows;
 
         float startYOffset = (scale / 2);
 

@@ -147,7 +147,7 @@ public class SelectGenerator : MonoBehaviour
         currentItems[index].lockItem = levelItems[index].lockItem;
         // itemsSprites must hold at least as many sprites as the category has items, or this index
         // goes out of range.
-        levelItems[index].lockItem.GetComponent<UIButton>().normalSprite2D = (itemsSprites[index]) as UnityEngine.Sprite;
+        levelItems[index].lockItem.GetComponent<UIButton>().normalSprite2D = itemsSprites[index];
     }
 
     void SetSettingsValues(int itemIndex, int catIndex)

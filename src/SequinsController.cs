@@ -118,7 +118,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 								q = Quaternion.LookRotation (new Vector3 (pos.x, mainPos.y, pos.z - z1 * 10) - pos, Vector3.up);
 								// The result is overwritten with x 0, y 1, w 0, which leaves a
 								// non-normalized quaternion in which only z varies; that z is what
-								// ChechActiveSides reads.
+								// CheckActiveSides reads.
 								q.x = 0;
 								q.y = 1;
 								q.w = 0;
@@ -128,7 +128,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 								if (hit.transform.rotation.z <= q.z) {
 									hit.transform.rotation = q;
 								}
-								ChechActiveSides (hit.transform);
+								CheckActiveSides (hit.transform);
 							}	
 							hits = Physics.SphereCastAll (origin, distance , direction);
 							foreach (RaycastHit hit in hits ) {
@@ -140,7 +140,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 								if (hit.transform.rotation.z <= q.z) {
 									hit.transform.rotation = q;
 								}
-								ChechActiveSides (hit.transform);
+								CheckActiveSides (hit.transform);
 							}
 							hits = Physics.SphereCastAll (origin, distance /2, direction);
 							foreach (RaycastHit hit in hits ) {
@@ -155,7 +155,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 								if (hit.transform.rotation.z <= q.z) {
 									hit.transform.rotation = q;
 								}
-								ChechActiveSides (hit.transform);
+								CheckActiveSides (hit.transform);
 							}							
 						} else if (canDown) {
 							RaycastHit[] hits = Physics.SphereCastAll (origin, distance * 1.5f, direction);
@@ -170,7 +170,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 								if (hit.transform.rotation.z >= q.z) {
 									hit.transform.rotation = q;
 								}
-								ChechActiveSides (hit.transform);
+								CheckActiveSides (hit.transform);
 							}
 							hits = Physics.SphereCastAll (origin, distance , direction);
 							foreach (RaycastHit hit in hits) {
@@ -182,7 +182,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 								if (hit.transform.rotation.z >= q.z) {
 									hit.transform.rotation = q;
 								}
-								ChechActiveSides (hit.transform);
+								CheckActiveSides (hit.transform);
 							}
 							hits = Physics.SphereCastAll (origin, distance /2, direction);
 							foreach (RaycastHit hit in hits) {
@@ -197,7 +197,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 								if (hit.transform.rotation.z >= q.z) {
 									hit.transform.rotation = q;
 								}
-								ChechActiveSides (hit.transform);
+								CheckActiveSides (hit.transform);
 							}
 						}
 					}
@@ -215,7 +215,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 							hit.transform.rotation = q;
 						if (hit.transform.rotation.z >= q.z && !up && canDown)
 							hit.transform.rotation = q;
-						ChechActiveSides (hit.transform);
+						CheckActiveSides (hit.transform);
 					}
 					hits = Physics.SphereCastAll (origin, distance , direction);
 					foreach (RaycastHit hit in hits) {
@@ -228,7 +228,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 							hit.transform.rotation = q;
 						if (hit.transform.rotation.z >= q.z && !up && canDown)
 							hit.transform.rotation = q;
-						ChechActiveSides (hit.transform);
+						CheckActiveSides (hit.transform);
 					}
 					hits = Physics.SphereCastAll (origin, distance * 1.5f, direction);
 					foreach (RaycastHit hit in hits) {
@@ -278,7 +278,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 					if (hit.transform.rotation.z <= q.z) {
 						hit.transform.rotation = q;
 					}
-					ChechActiveSides (hit.transform);
+					CheckActiveSides (hit.transform);
 				}							
 			} else if (canDown) {
 				RaycastHit[] hits = Physics.SphereCastAll (origin, distance, direction);
@@ -292,7 +292,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 					if (hit.transform.rotation.z >= q.z) {
 						hit.transform.rotation = q;
 					}
-					ChechActiveSides (hit.transform);
+					CheckActiveSides (hit.transform);
 				}
 			}
 		}
@@ -312,7 +312,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 	/// anything above shows side 0 and shadow 0. The hit object must carry a Sequin with at least
 	/// two sides and two shadows.
 	/// </summary>
-	void ChechActiveSides (Transform t){
+	void CheckActiveSides (Transform t){
 		Sequin s = t.GetComponent<Sequin> ();
 		if (t.rotation.z <= 0) {
 			s.sides [0].SetActive (false);
@@ -357,7 +357,7 @@ public class SequinsController : MonoBehaviour, IDragHandler, IPointerUpHandler,
 
 	public void CheckActive (){
 		for (int i = 0; i < objs.Count; i++) {
-			ChechActiveSides (objs [i].transform);
+			CheckActiveSides (objs [i].transform);
 		}
 	}
 

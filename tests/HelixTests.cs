@@ -170,7 +170,7 @@ public class HelixTests
 	public void J22_BallSelectPausesAndShowsOnlyTheChosenBall()
 	{
 		Start(3, 1f, 2f, 0.5f);
-		var select = HelixSelect.Instanse;
+		var select = HelixSelect.Instance;
 		Player.Click("SelectBall");
 		Assert.Equal(0f, Time.timeScale);
 		float y = HelixBall.Instance.transform.position.y;

@@ -231,7 +231,7 @@ public class ServiceTests
 
 		Application.LoadLevel(SceneBuilder.Helix);
 		Engine.Frames(2);
-		var sparkle = Player.Find("SelectPanel") ?? HelixSelect.Instanse.selectObjs[0];
+		var sparkle = Player.Find("SelectPanel") ?? HelixSelect.Instance.selectObjs[0];
 		Player.Click("SelectBall");
 		var ps = sparkle.GetComponentInChildren<ParticleSystem>();
 		Assert.Equal(3, ps.GetComponent<ParticleSystemRenderer>().sortingOrder);
