@@ -296,25 +296,25 @@ public class Game : MonoBehaviour
 	public void UpdateSelectMode()
 	{
 		// A stored MenuState of 0 or a missing key opens the Hard grid. Any other value is reset
-		// to 0 after use, except 7, which stays saved for the next call.
+		// to 0 after use, except Quiz, which stays saved for the next call.
 		if (PlayerPrefs.HasKey("MenuState") && PlayerPrefs.GetInt("MenuState") != 0)
 		{
 			switch (PlayerPrefs.GetInt("MenuState"))
 			{
-			// Only the stored value 6 restores a grid, chosen by MenuMode: 0 Hard, 1 Easy, 2 Make,
-			// which match the Mode values written by SaveMode.
-			case 6:
+			// Only a stored Symmetry restores a grid, chosen by the Mode that SaveMode wrote as
+			// MenuMode.
+			case (int)MenuState.Symmetry:
 				if (PlayerPrefs.HasKey("MenuMode"))
 				{
 					switch (PlayerPrefs.GetInt("MenuMode"))
 					{
-					case 0:
+					case (int)Mode.Hard:
 						OpenHardMenu();
 						break;
-					case 1:
+					case (int)Mode.Easy:
 						OpenEasyMenu();
 						break;
-					case 2:
+					case (int)Mode.Make:
 						OpenMakeMenu();
 						break;
 					}
@@ -325,7 +325,7 @@ public class Game : MonoBehaviour
 				}
 				break;
 			}
-			if (PlayerPrefs.GetInt("MenuState") != 7)
+			if (PlayerPrefs.GetInt("MenuState") != (int)MenuState.Quiz)
 			{
 				PlayerPrefs.SetInt("MenuState", 0);
 			}

@@ -34,11 +34,12 @@ public class MenuButton : MonoBehaviour {
                 Game.I.ShowMain(true);
                 break;
             case Game.MenuState.Symmetry:
-                // The stored MenuState values 6 and 7 are read elsewhere and must not change.
-                PlayerPrefs.SetInt("MenuState", 6);
+                // Stored as a number that Game.UpdateSelectMode reads, so MenuState must not be
+                // renumbered.
+                PlayerPrefs.SetInt("MenuState", (int)Game.MenuState.Symmetry);
                 break;
             case Game.MenuState.Quiz:
-                PlayerPrefs.SetInt("MenuState", 7);
+                PlayerPrefs.SetInt("MenuState", (int)Game.MenuState.Quiz);
                 Quiz.I.SaveStars();
                 break;
         }
