@@ -77,8 +77,8 @@ public class BlockGenerator : MonoBehaviour
         restUnitFill = 360/anglePerUnit;
 
         //ground part
-        if (posInfo == PositionInfo.Last) { AddPart(1,posInfo); }
-        else { AddPart(0,posInfo); }
+        if (posInfo == PositionInfo.Last) { AddPart((int)TypePart.Basic,posInfo); }
+        else { AddPart((int)TypePart.Empty,posInfo); }
        
         //other parts
 

@@ -51,12 +51,11 @@ public class ColorsSettings : MonoBehaviour
         // Depends on HelixBall and BlockGenerator having set Instance in Awake before this runs.
         HelixBall.Instance.SetBasicColor(currentColorSettings.ballColor);
         cylinderTowerMaterial.color = currentColorSettings.towerColor;
-        // Index 1 is the Basic part and index 2 the Death part, matching the typeParts order in
-        // BlockGenerator.
-        BlockGenerator.Instance.typePart_Properties[1].material.color = currentColorSettings.basicPartColor;
+        // The properties are indexed in the typeParts order of BlockGenerator.
+        BlockGenerator.Instance.typePart_Properties[(int)TypePart.Basic].material.color = currentColorSettings.basicPartColor;
         // The Death part gets the whole material, not just a colour, so each theme can restyle it
         // fully.
-        BlockGenerator.Instance.typePart_Properties[2].material = currentColorSettings.deathMaterial;
+        BlockGenerator.Instance.typePart_Properties[(int)TypePart.Death].material = currentColorSettings.deathMaterial;
         sequins.color = currentColorSettings.basicPartColor;
 
         backgroundGradientUI.gradientTop = currentColorSettings.backgroudGradientColorTop;

@@ -63,7 +63,7 @@ public class HelixPart : MonoBehaviour
     }
 
     public void SecondChanceWasActivated()    {
-        mr.material = BlockGenerator.Instance.typePart_Properties[1].material;
+        mr.material = BlockGenerator.Instance.typePart_Properties[(int)TypePart.Basic].material;
         GetComponent<HelixPart>().isDeath = false;
     }
 }
